@@ -1,0 +1,18 @@
+using Coffee.UIExtensions;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Assertions;
+
+namespace SolreTec.Balloon.UIExtensions
+{
+    public enum ResolutionMode
+    {
+        /// <summary>
+        /// None is zero, the value of any field of this type that is never set.
+        /// </summary>
+        None,
+        PerSegment,
+        PerLine,
+    }
+}
