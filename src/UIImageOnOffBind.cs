@@ -1,6 +1,5 @@
 using ZalmeNo;
 using ZalmeNo.Base;
-using ZalmeNo.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

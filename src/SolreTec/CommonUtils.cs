@@ -1,4 +1,3 @@
-using SolreTec.Common.DevicesUtils;
 using SolreTec.Common.SystemSrc.States;
 using ZalmeNo;
 using ZalmeNo.Cfg;

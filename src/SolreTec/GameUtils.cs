@@ -1,4 +1,3 @@
-using SolreTec.Common.Data;
 using SolreTec.Common.Internal.Client;
 using ZalmeNo;
 using ZalmeNo.Model;
@@ -103,9 +102,9 @@ namespace SolreTec
 
             // If the value format is set, format the value using the value format and currency
             string currency = Settings.Model.GetString("P1Currency");
-            // The format string can use {value} and {currency}. A missing currency becomes an
-            // empty string, never null.
-            return SmartFormat.Smart.Format(valueFormat, string.IsNullOrEmpty(currency) ? new { value, currency = "" } : new { value, currency });
+            // The format string can use {Value} and {Cur}, as the servers' ValueFormat does. A
+            // missing currency becomes an empty string, never null.
+            return SmartFormat.Smart.Format(valueFormat, new { Value = value, Cur = currency ?? "" });
         }
 
         /// <summary>

@@ -3,8 +3,6 @@ using System.Linq;
 using SolreTec.Common.Device;
 using ZalmeNo;
 using ZalmeNo.Base;
-using ZalmeNo.Cfg;
-using ZalmeNo.Core;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using SolreTec.Common.Device;
 using ZalmeNo;
 using ZalmeNo.Base;
-using ZalmeNo.Common;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;
 using UnityEngine;

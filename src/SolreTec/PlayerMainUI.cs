@@ -1,7 +1,6 @@
 using ZalmeNo;
 using ZalmeNo.Base;
 using ZalmeNo.Model;
-using ZalmeNo.Sound;
 using UnityEngine;
 
 namespace SolreTec

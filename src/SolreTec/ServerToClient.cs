@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SolreTec.Common.Data;
 using ZalmeNo;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;

@@ -4,7 +4,6 @@ using SolreTec.Common.Internal.Client;
 using SolreTec.MiniAppsCommon.Client;
 using ZalmeNo;
 using ZalmeNo.Base;
-using ZalmeNo.FrogGame;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Settings;
 using TMPro;

@@ -1,4 +1,5 @@
 using ZalmeNo.Base;
+using ZalmeNo.Model;
 using ZalmeNo.Path;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using ZalmeNo.Base;
-using ZalmeNo.Interfaces;
 using SolreTec.Cappadocia.States;
 using UnityEngine;
 using UnityEngine.UI;

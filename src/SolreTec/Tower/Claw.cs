@@ -2,7 +2,6 @@ using ZalmeNo.Model;
 using System;
 using UnityEngine;
 using ZalmeNo.Path;
-using STween.Core;
 
 namespace SolreTec.Tower
 {

@@ -1,11 +1,7 @@
-using STween.Core;
 using ZalmeNo.Model;
-using ZalmeNo.LiveBet;
 using System;
 using UnityEngine;
-using ZalmeNo.CoinExplode;
 using ZalmeNo.Path;
-using ZalmeNo.Wins;
 
 namespace SolreTec.Tower
 {

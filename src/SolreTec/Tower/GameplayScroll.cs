@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZalmeNo.Model;
 using System;
-using STween.Core;
 using ZalmeNo.Path;
 
 namespace SolreTec.Tower

@@ -1,27 +1,15 @@
 using System;
 using ZalmeNo;
 using ZalmeNo.Base;
-using ZalmeNo.Device;
-using ZalmeNo.Task;
 using UnityEngine;
 using SolreTec.Common.Device;
 using SolreTec.MiniAppsCommon.Client;
-using SolreTec.Server;
 using SolreTec.Tower.States;
-using SolreTec.Tower.Visual;
 using ZalmeNo.FSM;
-using ZalmeNo.GameMedia;
-using ZalmeNo.GameMedia.Audio;
-using ZalmeNo.GameMedia.Visual;
-using ZalmeNo.Grid;
-using ZalmeNo.Grid.Components;
 using ZalmeNo.Internal.Proto.QuadaNia;
-using ZalmeNo.Layout;
 using ZalmeNo.Settings;
 using Google.Protobuf;
 using InputManager = RavingBots.MultiInput.InputManager;
-using ZalmeNo.Internal.Platform;
-using SolreTec.Tower.HardwareLegacyInput;
 
 namespace SolreTec.Tower
 {

@@ -4,12 +4,6 @@ using UnityEngine;
 
 namespace ZalmeNo.Base
 {
-    public interface IBinderScope
-    {
-        DynamicModel Model { get; }
-        FSM.FSM Fsm { get; }
-    }
-    
     /// <summary>
     /// Each scope starts with its own new model and FSM instance.
     /// </summary>

@@ -2,7 +2,6 @@ using ZalmeNo.Base;
 using ZalmeNo.FSM;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;
-using ZalmeNo.Types;
 using UnityEngine;
 
 namespace SolreTec.Balloon.States

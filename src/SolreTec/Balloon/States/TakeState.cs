@@ -1,4 +1,3 @@
-using SolreTec.Balloon.UI;
 using ZalmeNo.Base;
 using ZalmeNo.FSM;
 using ZalmeNo.Internal.Proto.QuadaNia;

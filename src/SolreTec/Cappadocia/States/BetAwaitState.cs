@@ -5,7 +5,6 @@ using ZalmeNo.Model;
 using UnityEngine;
 using ZalmeNo.Settings;
 using SolreTec.Common.Device;
-using ZalmeNo.Interfaces;
 using ZalmeNo.Internal.Proto.QuadaNia;
 
 namespace SolreTec.Cappadocia.States

@@ -40,7 +40,7 @@ namespace SolreTec.Cappadocia.States
                     Info = new PSplitPilotInfo
                     {
                     }
-                }, multiSendData: (uint)PlayerIndex)
+                }, playerId: (uint)PlayerIndex)
                 .ObserveOnMainThread()
                 .Subscribe(OnServerResponse, OnError);
         }

@@ -29,7 +29,7 @@ namespace SolreTec.Cappadocia.States
                     {
                         Place = (uint)PlayerIndex
                     }
-                }, multiSendData: (uint)PlayerIndex)
+                }, playerId: (uint)PlayerIndex)
                 .ObserveOnMainThread()
                 .Subscribe(response =>
                 {

@@ -4,7 +4,6 @@ using ZalmeNo.Base;
 using UnityEngine;
 using ZalmeNo.Model;
 using ZalmeNo.Settings;
-using ZalmeNo.Interfaces;
 
 namespace SolreTec.Cappadocia.States
 {

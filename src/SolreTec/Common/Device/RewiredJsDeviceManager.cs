@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Rewired;
 using ZalmeNo;
-using ZalmeNo.Utils;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,5 @@
 using ZalmeNo.Model;
 using ZalmeNo.Path;
-using ZalmeNo.Scheduler;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;

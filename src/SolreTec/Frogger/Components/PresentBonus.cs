@@ -4,8 +4,6 @@ using ZalmeNo.FSM;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;
 using ZalmeNo.Path;
-using ZalmeNo.Path.Easing;
-using ZalmeNo.Tools;
 using ZalmeNo.Text;
 using TMPro;
 using UnityEngine;

@@ -3,7 +3,6 @@ using ZalmeNo.Base;
 using ZalmeNo.FSM;
 using ZalmeNo.Model;
 using ZalmeNo.Path;
-using ZalmeNo.Path.Easing;
 using UnityEngine;
 
 namespace SolreTec.Frogger.Components
@@ -26,7 +25,7 @@ namespace SolreTec.Frogger.Components
             Model.EventManager.RemoveAction("RestartGame", Reset);
         }
 
-        public void Ride(RoadPart targetRoad, bool Kill)
+        public void Ride(RoadPart targetRoad, bool Kill = false)
         {
             _targetRoad = targetRoad;
             // A random speed between 0.8 and 1.1 is split evenly between the two halves of the

@@ -1,8 +1,6 @@
 using System;
 using SolreTec.Common.Device;
-using SolreTec.Common.Server;
 using SolreTec.MiniAppsCommon.Client;
-using SolreTec.MiniAppsCommon.ConfigMessages;
 using ZalmeNo;
 using ZalmeNo.Base;
 using ZalmeNo.FSM;
@@ -10,7 +8,6 @@ using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;
 using UniRx;
 using UnityEngine;
-using Logger = SolreTec.Log.Logger;
 
 namespace SolreTec.Frogger.States
 {

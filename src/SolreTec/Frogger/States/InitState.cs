@@ -1,15 +1,11 @@
 using System;
-using SolreTec.Common.Server;
 using SolreTec.MiniAppsCommon.Client;
-using SolreTec.MiniAppsCommon.ConfigMessages;
-using SolreTec.UI.InitPrefabs;
 using ZalmeNo;
 using ZalmeNo.Base;
 using ZalmeNo.FSM;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;
 using UniRx;
-using Logger = SolreTec.Log.Logger;
 using Model = ZalmeNo.Settings.Model;
 
 namespace SolreTec.Frogger.States

@@ -1,12 +1,9 @@
 using SolreTec.Common.Device;
 using SolreTec.MiniAppsCommon.Client;
-using SolreTec.MiniAppsCommon.ConfigMessages;
-using SolreTec.UI.InitPrefabs.Screens;
 using ZalmeNo.Base;
 using ZalmeNo.FSM;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;
-using ZalmeNo.Tweens;
 using UniRx;
 using UnityEngine;
 

@@ -1,10 +1,7 @@
-using SolreTec.Common.Server;
-using SolreTec.UI.InitPrefabs;
 using ZalmeNo.Base;
 using ZalmeNo.FSM;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;
-using Logger = SolreTec.Log.Logger;
 using Model = ZalmeNo.Settings.Model;
 
 namespace SolreTec.Frogger.States

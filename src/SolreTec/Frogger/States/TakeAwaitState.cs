@@ -1,15 +1,12 @@
 using System;
 using SolreTec.Common.Device;
-using SolreTec.Common.Server;
 using SolreTec.MiniAppsCommon.Client;
-using SolreTec.MiniAppsCommon.ConfigMessages;
 using ZalmeNo.Base;
 using ZalmeNo.FSM;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using ZalmeNo.Model;
 using UniRx;
 using UnityEngine;
-using Logger = SolreTec.Log.Logger;
 using Model = ZalmeNo.Settings.Model;
 
 namespace SolreTec.Frogger.States

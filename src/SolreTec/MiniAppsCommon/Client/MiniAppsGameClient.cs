@@ -243,6 +243,7 @@ namespace SolreTec.MiniAppsCommon.Client
 
         public MiniAppsGameClient()
         {
+            GameClient.Instance.Handler = this;
             // The order of this list is the order in which the modules handle each reply.
             _modules = new List<AGameClientModule>
             {

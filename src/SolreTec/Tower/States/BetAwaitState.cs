@@ -1,14 +1,10 @@
 using System;
 using ZalmeNo;
-using ZalmeNo.Task.Parallel;
 using UnityEngine;
 using SolreTec.Common.Device;
 using SolreTec.MiniAppsCommon.Client;
-using SolreTec.Tower.Visual;
 using ZalmeNo.FSM;
-using ZalmeNo.Grid;
 using ZalmeNo.Internal.Proto.QuadaNia;
-using ZalmeNo.Layout;
 using ZalmeNo.Model;
 using UniRx;
 

@@ -1,16 +1,9 @@
 using System;
 using ZalmeNo;
-using ZalmeNo.Device;
 using UnityEngine;
 using SolreTec.MiniAppsCommon.Client;
-using SolreTec.Server;
-using SolreTec.Tower.Visual;
 using ZalmeNo.FSM;
-using ZalmeNo.Grid;
-using ZalmeNo.Grid.Components;
-using ZalmeNo.GameMedia;
 using ZalmeNo.Internal.Proto.QuadaNia;
-using ZalmeNo.Layout;
 using ZalmeNo.Settings;
 using Google.Protobuf.Collections;
 using UniRx;

@@ -1,17 +1,11 @@
 using UnityEngine;
 using ZalmeNo.Base;
-using ZalmeNo.Device;
 using SolreTec.MiniAppsCommon.Client;
-using SolreTec.Tower.Visual;
 using ZalmeNo.FSM;
-using ZalmeNo.Layout;
-using ZalmeNo.Grid;
 using SolreTec.Common.Device;
-using ZalmeNo.Grid.Components;
 using RavingBots.MultiInput;
 
 using ZalmeNo.Model;
-using ZalmeNo.GameMedia;
 
 
 namespace SolreTec.Tower.States

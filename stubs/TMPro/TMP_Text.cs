@@ -1,0 +1,32 @@
+// Stands in for TextMesh Pro's text components: they keep the text and colour set and draw nothing.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] string m_text = "";
+        public float fontSize = 36f;
+        public Material fontMaterial;
+
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+
+        public float alpha
+        {
+            get => color.a;
+            set
+            {
+                var c = color;
+                c.a = value;
+                color = c;
+            }
+        }
+
+        public void SetText(string sourceText) => text = sourceText;
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+}
