@@ -1,19 +1,33 @@
+using System;
 using log4net;
 using log4net.Config;
-using UnityEngine;
+using log4net.Core;
+using log4net.Repository.Hierarchy;
 
 namespace Example
 {
     /// <summary>
     /// Does Unity's part: builds the scene's objects from the project's classes and runs the frame
-    /// loop.
+    /// loop, reading typed commands from standard input, one a line, until it ends.
     /// </summary>
     public static class Program
     {
         public static void Main(string[] args)
         {
-            BasicConfigurator.Configure(LogManager.GetRepository(typeof(Program).Assembly));
-            FrameLoop.Run(1f);
+            var repository = LogManager.GetRepository(typeof(Program).Assembly);
+            BasicConfigurator.Configure(repository);
+            // The game code's own chatter (a warning per empty place on every balance update) is
+            // kept to errors; the FSMs' state changes still print.
+            ((Logger)repository.GetLogger("ZalmeNo")).Level = Level.Error;
+            ((Logger)repository.GetLogger(typeof(ZalmeNo.FSM.FSM).FullName)).Level = Level.Info;
+            var hall = Hall.Build(FroggerPrefab.Build(), CappadociaPrefab.Build(), PlinkoPrefab.Build(), TowerPrefab.Build());
+            hall.RealTime = true;
+            hall.Wait(0.5f);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                Console.Write(hall.Command(line));
+            }
         }
     }
 }

@@ -1,5 +1,4 @@
 using Rewired;
-using Rewired.Data;
 using Rewired.Integration.UnityUI;
 
 namespace Rewired {

@@ -33,7 +33,7 @@ namespace SolreTec
         }
 
         [Bind("UI_ShowWinSum")]
-        public void ShowWinSum(ulong value, float time, float counterMultiplier)
+        public void ShowWinSum(ulong value, float time, float counterMultiplier = 1)
         {
             // A zero win shows no panel.
             if (value == 0)

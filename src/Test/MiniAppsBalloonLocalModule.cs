@@ -16,16 +16,21 @@ namespace Test
         private int _rateRoll = 50;
         
         /// <summary>
-        /// Kfs are multipliers scaled by 100, so 108 means x1.08 and 2210 means x22.10.
+        /// Kfs are multipliers scaled by 100, so 108 means x1.08 and 1214 means x12.14.
         /// </summary>
         private PBalloonInfo _info = new PBalloonInfo()
         {
             Bets = { 10, 50, 100, 500, 1000, 10000 },
             Language = "en",
             ValueFormat = "{Value:pt(cur,0.01)}{Cur}",
-            Kfs = { 108, 215, 375, 499, 666, 766, 936, 1214, 1678, 2210 }
+            Kfs = { 108, 215, 375, 499, 666, 766, 936, 1214 }
         };
-        private PBalloonState _currentBalloonState;
+        /// <summary>
+        /// Each place plays its own round; this is the round of the place whose request is handled.
+        /// </summary>
+        private PBalloonState _currentBalloonState { get => _states.GetValueOrDefault(_place); set => _states[_place] = value; }
+        private readonly Dictionary<uint, PBalloonState> _states = new Dictionary<uint, PBalloonState>();
+        private uint _place;
         private LocalServerBalances _balances;
         private ulong _lastStateId = 100;
         private ulong _lastBetId = 100;
@@ -47,6 +52,7 @@ namespace Test
             if (request.Balloon == null)
                 return false;
             response.Balloon = new PBalloonGameResponse();
+            _place = request.PlaceId;
             
             if (request.Balloon.Info)
                 response.Balloon.Info = _info.Clone();
@@ -170,7 +176,9 @@ namespace Test
             _currentBalloonState.State = PBalloonStateStatus.Win;
             // Payout is bet * Kfs[step] / 100, truncated toward zero by the cast: a bet of 50 at
             // step 2 (375) pays 187.
-            _balances.ChangeBalance(take.Bet.PlaceId, (long)(_currentBalloonState.Bet.Bet * _currentBalloonState.Kfs[(int)_currentBalloonState.StepCount] / 100.0f));
+            _currentBalloonState.Bet.Win = (ulong)(_currentBalloonState.Bet.Bet * _currentBalloonState.Kfs[(int)_currentBalloonState.StepCount] / 100.0f);
+            _balances.ChangeBalance(take.Bet.PlaceId, (long)_currentBalloonState.Bet.Win);
+            response.Take = new PBalloonTake() { Bet = _currentBalloonState.Bet.Clone() };
         }
 
         /// <summary>

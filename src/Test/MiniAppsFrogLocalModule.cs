@@ -160,7 +160,9 @@ namespace Test
             
             _currentFrogState.State = PFrogStateStatus.Win;
             // Payout is bet * multiplier / 100, truncated: a bet of 10 at 108 pays 10.
-            _balances.ChangeBalance(take.Bet.PlaceId, (long)(_currentFrogState.Bet.Bet * _currentFrogState.Kfs[(int)_currentFrogState.StepCount] / 100.0f));
+            _currentFrogState.Bet.Win = (ulong)(_currentFrogState.Bet.Bet * _currentFrogState.Kfs[(int)_currentFrogState.StepCount] / 100.0f);
+            _balances.ChangeBalance(take.Bet.PlaceId, (long)_currentFrogState.Bet.Win);
+            response.Take = new PFrogTake() { Bet = _currentFrogState.Bet.Clone() };
         }
 
         /// <summary>

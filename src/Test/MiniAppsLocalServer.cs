@@ -22,6 +22,8 @@ namespace Test
             {
                 new MiniAppsFrogLocalModule(),
                 new MiniAppsBalloonLocalModule(),
+                new GameServer.TowerLocalModule(),
+                new GameServer.PlinkoLocalModule(),
                 new MiniAppsSplitPilotLocalModule()
             };
             // Modules share this server's Balances, so a win in one game shows up in the balances

@@ -7,6 +7,5 @@ namespace Coffee.UIExtensions
     public class UILineRenderer : MaskableGraphic
     {
         public Vector2[] Points = new Vector2[0];
-        public float LineThickness = 2f;
     }
 }

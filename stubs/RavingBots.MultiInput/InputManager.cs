@@ -29,6 +29,13 @@ namespace RavingBots.MultiInput
             Changed(mouse, DeviceEvent.Connected);
         }
 
+        /// <summary>Forgets every mouse and queued change, telling no one (a new scene).</summary>
+        public static void UnplugAll()
+        {
+            Mice.Clear();
+            Pending.Clear();
+        }
+
         /// <summary>Unplugs mouse id and tells every InputState.</summary>
         public static void UnplugMouse(int id)
         {

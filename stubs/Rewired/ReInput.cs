@@ -54,6 +54,12 @@ namespace Rewired
             ControllerDisconnectedEvent?.Invoke(args);
         }
 
+        /// <summary>Forgets every joystick, telling no one (a new scene).</summary>
+        public static void UnplugAll()
+        {
+            controllers.List.Clear();
+        }
+
         /// <summary>Queues a press (down) or release of the button named elementName of joystick id.</summary>
         public static void SetButton(int id, string elementName, bool down)
         {

@@ -7,23 +7,9 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] string m_text = "";
-        public float fontSize = 36f;
         public Material fontMaterial;
 
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
-
-        public float alpha
-        {
-            get => color.a;
-            set
-            {
-                var c = color;
-                c.a = value;
-                color = c;
-            }
-        }
-
-        public void SetText(string sourceText) => text = sourceText;
     }
 
     public class TextMeshProUGUI : TMP_Text

@@ -5,30 +5,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width;
-        public int height;
-    }
-
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
-
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public Rect rect;
     }
 
     public class Material : Object
     {
-        public Color color = Color.white;
     }
 
     public struct Keyframe
@@ -60,15 +42,6 @@ namespace UnityEngine
         {
             this.keys = keys ?? new Keyframe[0];
         }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            var t = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-            => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
         // Hermite between the keys around t, clamped to the first and last key.
         public float Evaluate(float time)
@@ -108,9 +81,7 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public Color backgroundColor = Color.black;
         public float depth;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -119,7 +90,7 @@ namespace UnityEngine
             get
             {
                 var all = Engine.FindAll(typeof(Camera)).Cast<Camera>().ToList();
-                return all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? all.FirstOrDefault();
+                return all.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? all.FirstOrDefault();
             }
         }
 
@@ -135,28 +106,17 @@ namespace UnityEngine
             var k = pixelHeight / (2f * orthographicSize);
             return new Vector3(p.x * k + pixelWidth * 0.5f, p.y * k + pixelHeight * 0.5f, p.z);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            var k = pixelHeight / (2f * orthographicSize);
-            var p = new Vector3((position.x - pixelWidth * 0.5f) / k, (position.y - pixelHeight * 0.5f) / k, position.z);
-            return transform.position + transform.rotation * p;
-        }
     }
 
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode;
         public Camera worldCamera;
-        public int sortingOrder;
-        public bool overrideSorting;
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public struct AnimatorStateInfo
@@ -170,30 +130,19 @@ namespace UnityEngine
     {
         [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         [NonSerialized] string state;
-        public float speed = 1f;
 
         public void Play(string stateName) => state = stateName;
-
-        public void Play(string stateName, int layer, float normalizedTime = 0f) => state = stateName;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
 
         // Triggers are kept as bools, so GetBool reads a trigger that is set and not yet reset.
         public void SetTrigger(string name) => parameters[name] = true;
 
-        public void ResetTrigger(string name) => parameters[name] = false;
-
         public void SetBool(string name, bool value) => parameters[name] = value;
 
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
 
         public void SetFloat(string name, float value) => parameters[name] = value;
-
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-
-        public void SetInteger(string name, int value) => parameters[name] = value;
-
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
     }
 
     public sealed class ParticleSystem : Component
@@ -202,15 +151,7 @@ namespace UnityEngine
 
         public bool isPlaying => playing;
 
-        public bool isStopped => !playing;
-
         public void Play() => playing = true;
-
-        public void Play(bool withChildren) => playing = true;
-
-        public void Stop() => playing = false;
-
-        public void Stop(bool withChildren) => playing = false;
 
         public void Clear()
         {
@@ -227,14 +168,16 @@ namespace UnityEngine
         F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
     }
 
-    // Headless: no keyboard, so no key is ever down.
+    // Headless: no keyboard; a key is down only in the frame after PressKey (the stand-in's own call).
     public static class Input
     {
-        public static bool GetKey(KeyCode key) => false;
+        static readonly Dictionary<KeyCode, int> pressed = new Dictionary<KeyCode, int>();
 
-        public static bool GetKeyDown(KeyCode key) => false;
+        public static void PressKey(KeyCode key) => pressed[key] = Time.frameCount + 1;
 
-        public static bool GetKeyUp(KeyCode key) => false;
+        public static bool GetKeyDown(KeyCode key) => pressed.TryGetValue(key, out var frame) && frame == Time.frameCount;
+
+        internal static void Reset() => pressed.Clear();
     }
 
     public static class Screen
@@ -246,25 +189,11 @@ namespace UnityEngine
     // In memory only.
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        static readonly Dictionary<string, string> values = new Dictionary<string, string>();
 
         public static void SetString(string key, string value) => values[key] = value;
 
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-
-        public static void SetInt(string key, int value) => values[key] = value;
-
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-
-        public static void SetFloat(string key, float value) => values[key] = value;
-
-        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-
-        public static bool HasKey(string key) => values.ContainsKey(key);
-
-        public static void DeleteKey(string key) => values.Remove(key);
-
-        public static void DeleteAll() => values.Clear();
+        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) ? v : defaultValue;
 
         public static void Save()
         {

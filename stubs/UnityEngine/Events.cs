@@ -6,8 +6,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
@@ -18,8 +16,6 @@ namespace UnityEngine.Events
         public void AddListener(TAction call) => listeners.Add(call);
 
         public void RemoveListener(TAction call) => listeners.Remove(call);
-
-        public void RemoveAllListeners() => listeners.Clear();
 
         protected void Raise(Action<TAction> call)
         {
@@ -34,12 +30,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase<UnityAction>
     {
         public void Invoke() => Raise(l => l());
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase<UnityAction<T0>>
-    {
-        public void Invoke(T0 arg0) => Raise(l => l(arg0));
     }
 
     [Serializable]

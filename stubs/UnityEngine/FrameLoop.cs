@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -76,6 +77,7 @@ namespace UnityEngine
 
         public static GameObject CreatePrefab(string name) => new GameObject(name) { prefabRoot = true };
 
+        // Prefabs made before stay usable; the loop just forgets them.
         public static void Reset()
         {
             foreach (var g in Engine.objects.ToArray())
@@ -84,11 +86,6 @@ namespace UnityEngine
                 {
                     Engine.DestroyNow(g);
                 }
-            }
-            foreach (var g in Engine.objects)
-            {
-                g.destroyed = true;
-                g.components.ForEach(c => c.destroyed = true);
             }
             Engine.objects.Clear();
             Engine.behaviours.Clear();
@@ -100,6 +97,7 @@ namespace UnityEngine
                 Engine.posted.Clear();
             }
             Time.Reset();
+            Input.Reset();
             SceneManagement.SceneManager.Reset();
         }
     }
@@ -112,9 +110,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Advance(float dt)
         {
@@ -147,66 +142,13 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current => null;
-
-        public bool MoveNext() => keepWaiting;
-
-        public void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            until = Time.unscaledTime + time;
-        }
-
-        public override bool keepWaiting => Time.unscaledTime < until;
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour Owner;
         internal IEnumerator Routine;
         internal bool Done;
         object wait;
-        int waitFrame;
+        int waitFrame = -1;
         float waitUntil;
 
         internal void Stop()
@@ -220,7 +162,6 @@ namespace UnityEngine
             null => Time.frameCount <= waitFrame,
             WaitForSeconds _ => Time.time < waitUntil,
             Coroutine c => !c.Done,
-            IEnumerator e => e.MoveNext(),
             _ => Time.frameCount <= waitFrame,
         };
 
@@ -251,7 +192,7 @@ namespace UnityEngine
             {
                 waitUntil = Time.time + w.seconds;
             }
-            else if (wait is IEnumerator inner && !(wait is CustomYieldInstruction))
+            else if (wait is IEnumerator inner)
             {
                 wait = Engine.StartCoroutine(Owner, inner);
             }
@@ -342,12 +283,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                if (go.GetComponent(r.m_Type0) == null)
                 {
-                    if (t != null && go.GetComponent(t) == null)
-                    {
-                        AddComponent(go, t);
-                    }
+                    AddComponent(go, r.m_Type0);
                 }
             }
             if (typeof(Transform).IsAssignableFrom(type))
@@ -698,7 +636,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
-            var go = new GameObject(src.name, true) { active = src.active, tag = src.tag, layer = src.layer };
+            var go = new GameObject(src.name, true) { active = src.active, tag = src.tag };
             map[src] = go;
             foreach (var c in src.components)
             {
@@ -718,11 +656,11 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsNotSerialized || f.IsLiteral)
+            if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
             {
                 return false;
             }
-            return f.DeclaringType.Assembly == stubAssembly || f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+            return EngineType(f.DeclaringType) || f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
 
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
@@ -740,8 +678,15 @@ namespace UnityEngine
             }
         }
 
+        static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+            ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+
+        // The engine's own types (this folder, TMPro, the line renderer): all their fields not marked [NonSerialized] are copied.
+        static bool EngineType(Type t)
+            => t.Assembly == stubAssembly && (t.Namespace ?? "").Split('.')[0] is "UnityEngine" or "TMPro" or "Coffee";
+
         static bool PlainType(Type t)
-            => t.Assembly == stubAssembly || (t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System"));
+            => EngineType(t) || (t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System"));
 
         // A serialized value as Unity would copy it: Object references pointed at the clone's counterparts.
         static bool TryCopy(object value, Type type, Dictionary<Object, Object> map, int depth, out object result)
@@ -771,12 +716,8 @@ namespace UnityEngine
                 {
                     return false;
                 }
-                if (value == null)
-                {
-                    return true;
-                }
                 var items = new List<object>();
-                foreach (var item in (IEnumerable)value)
+                foreach (var item in (IEnumerable)value ?? new object[0])
                 {
                     if (!TryCopy(item, elem, map, depth + 1, out var copy))
                     {
@@ -805,12 +746,13 @@ namespace UnityEngine
             {
                 return false;
             }
-            if (value == null || (type.IsValueType && type.Assembly == stubAssembly))
+            if (type.IsValueType && EngineType(type))
             {
                 return true;
             }
-            var target = Activator.CreateInstance(type, true);
-            CopyFields(value, target, map, depth + 1);
+            // Like Unity, a serializable class field is never left null.
+            var target = New(type);
+            CopyFields(value ?? New(type), target, map, depth + 1);
             result = target;
             return true;
         }

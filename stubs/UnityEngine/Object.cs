@@ -15,22 +15,15 @@ namespace UnityEngine
 
         public virtual string name { get => objName; set => objName = value; }
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         internal static bool Alive(Object o) => (object)o != null && !o.destroyed;
 
         public static implicit operator bool(Object o) => Alive(o);
 
+        // A destroyed object equals null, as in Unity.
         public static bool operator ==(Object a, Object b)
-        {
-            if ((object)a == null || (object)b == null || a.destroyed || b.destroyed)
-            {
-                return !Alive(a) && !Alive(b) && ((object)a == null || (object)b == null || ReferenceEquals(a, b));
-            }
-            return ReferenceEquals(a, b);
-        }
+            => ReferenceEquals(a, b) || (!Alive(a) && !Alive(b) && ((object)a == null || (object)b == null));
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
@@ -41,9 +34,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, true, null, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, false, null, null);
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-            => (T)Engine.Instantiate(original, parent, instantiateInWorldSpace, null, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => (T)Engine.Instantiate(original, null, false, position, rotation);
@@ -60,10 +50,6 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
         }
-
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).OfType<T>().ToArray();
     }
 
     public sealed class GameObject : Object
@@ -72,25 +58,12 @@ namespace UnityEngine
         [NonSerialized] internal bool prefabRoot;
         [NonSerialized] internal bool active = true;
         public string tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
             objName = name;
             Engine.objects.Add(this);
             Engine.Attach(this, new Transform());
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         internal GameObject(string name, bool bare)
@@ -100,8 +73,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-
-        public GameObject gameObject => this;
 
         public bool activeSelf => active;
 
@@ -130,8 +101,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public T AddComponent<T>() where T : Component => (T)Engine.AddComponent(this, typeof(T));
 
         public Component AddComponent(Type type) => Engine.AddComponent(this, type);
@@ -145,10 +114,6 @@ namespace UnityEngine
             component = GetComponent<T>();
             return component != null;
         }
-
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-
-        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 
@@ -175,21 +140,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = transform; t != null; t = t.parentT)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                {
-                    list.AddRange(t.gameObject.components.OfType<T>());
-                }
-            }
-            return list.ToArray();
-        }
-
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.Live && g.name == name);
     }
 
     public class Component : Object
@@ -202,25 +152,15 @@ namespace UnityEngine
 
         public override string name { get => go.name; set => go.name = value; }
 
-        public string tag { get => go.tag; set => go.tag = value; }
-
-        public bool CompareTag(string t) => go.tag == t;
-
         public T GetComponent<T>() => go.GetComponent<T>();
 
-        public Component GetComponent(Type type) => go.GetComponent(type);
-
         public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
-
-        public T[] GetComponents<T>() => go.GetComponents<T>();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -249,8 +189,6 @@ namespace UnityEngine
         [NonSerialized] internal bool started;
         [NonSerialized] internal bool onEnabled;
 
-        public bool useGUILayout { get; set; }
-
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
@@ -258,8 +196,6 @@ namespace UnityEngine
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.Owner == this);
 
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.Owner == this && i.Method == methodName);
-
-        public bool IsInvoking() => Engine.invokes.Any(i => i.Owner == this);
 
         public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.Owner == this && i.Method == methodName);
 
@@ -272,8 +208,6 @@ namespace UnityEngine
                 routine.Stop();
             }
         }
-
-        public void StopCoroutine(IEnumerator routine) => Engine.coroutines.FirstOrDefault(c => c.Routine == routine)?.Stop();
 
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
 

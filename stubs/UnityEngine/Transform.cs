@@ -19,8 +19,6 @@ namespace UnityEngine
 
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
-
         public Vector3 position
         {
             get => parentT == null ? localPosition : parentT.TransformPoint(localPosition);
@@ -41,19 +39,11 @@ namespace UnityEngine
 
         public Vector3 up => rotation * Vector3.up;
 
-        public Vector3 forward => rotation * Vector3.forward;
-
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
         public Vector3 InverseTransformPoint(Vector3 p) => Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale);
 
         public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
-
-        public Vector3 InverseTransformVector(Vector3 v) => Divide(Quaternion.Inverse(rotation) * v, lossyScale);
-
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         static Vector3 Divide(Vector3 a, Vector3 b)
             => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
@@ -75,10 +65,6 @@ namespace UnityEngine
             localPosition = p;
             localRotation = r;
         }
-
-        public void Translate(Vector3 v) => localPosition += v;
-
-        public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
 
@@ -117,18 +103,6 @@ namespace UnityEngine
             });
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentT)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public Transform Find(string path)
         {
             var t = this;
@@ -159,14 +133,6 @@ namespace UnityEngine
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-        public void DetachChildren()
-        {
-            foreach (var c in children.ToArray())
-            {
-                c.SetParent(null);
-            }
-        }
-
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 
@@ -196,14 +162,6 @@ namespace UnityEngine
         {
             Horizontal,
             Vertical,
-        }
-
-        public enum Edge
-        {
-            Left,
-            Right,
-            Top,
-            Bottom,
         }
 
         public Vector2 anchoredPosition;
@@ -243,44 +201,12 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get => new Vector3(anchoredPosition.x, anchoredPosition.y, m_LocalPosition.z);
-            set
-            {
-                anchoredPosition = value;
-                m_LocalPosition.z = value.z;
-            }
-        }
-
         public Rect rect
         {
             get
             {
                 var size = sizeDelta + Vector2.Scale(anchorMax - anchorMin, ParentSize);
                 return new Rect(-Vector2.Scale(pivot, size), size);
-            }
-        }
-
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-            set
-            {
-                var d = value - offsetMin;
-                sizeDelta -= d;
-                anchoredPosition += Vector2.Scale(d, Vector2.one - pivot);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-            set
-            {
-                var d = value - offsetMax;
-                sizeDelta += d;
-                anchoredPosition += Vector2.Scale(d, pivot);
             }
         }
 

@@ -1,4 +1,4 @@
-using SolreTec.Balloon.UIExtensions;
+using Coffee.UIExtensions;
 using ZalmeNo.Base;
 using ZalmeNo.Model;
 using ZalmeNo.Settings;

@@ -55,7 +55,7 @@ namespace SolreTec.Cappadocia
             // The event name carries the player index, so each cabinet seat only receives its own
             // responses; the cast picks the typed overload so RemoveAction can find the same
             // handler.
-            Model.EventManager.AddAction(
+            Settings.Model.EventManager.AddAction(
                 $"OnP{scope.PlayerIndex}SplitPilotResponseChanged", 
                 (DEventMethod<ZalmeNo.Internal.Proto.QuadaNia.PClientResponse>)OnNewResponse);
             // Subscription happens before the start so a response arriving during Init is not
@@ -68,7 +68,7 @@ namespace SolreTec.Cappadocia
         [OnDestroy]
         private void Unsub()
         {
-            Model.EventManager.RemoveAction(
+            Settings.Model.EventManager.RemoveAction(
                 $"OnP{scope.PlayerIndex}SplitPilotResponseChanged", 
                 (DEventMethod<ZalmeNo.Internal.Proto.QuadaNia.PClientResponse>)OnNewResponse);
         }

@@ -41,6 +41,8 @@ namespace SolreTec.Cappadocia
             Model.EventManager.AddAction("StartFly", Activate);
             Model.EventManager.AddAction("EndFly", Deactivate);
             Model.EventManager.AddAction("OnTickIntervalChanged", TickSpeedChanged);
+            // A game opened again finds TickInterval already set, with no change event to come.
+            TickSpeedChanged();
         }
 
         public void OnDestroy()

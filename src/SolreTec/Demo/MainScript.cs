@@ -1,7 +1,6 @@
 using ZalmeNo.Base;
 using ZalmeNo.FSM;
 using SmartFormat;
-using SmartFormat.Extensions;
 using ZalmeNo;
 using ZalmeNo.SmartFormat;
 using ZalmeNo.Text;
@@ -18,8 +17,9 @@ namespace SolreTec.Demo
         {
             Smart.Default.AddExtensions(new PointFormater());
             Smart.Default.AddExtensions(new TemplateFormater());
-            // Plural forms in SmartFormat follow Russian rules, matching Text.Init("ru").
-            Smart.Default.GetFormatterExtension<PluralLocalizationFormatter>().DefaultTwoLetterISOLanguageName = "ru";
+            // Plural forms in SmartFormat follow Russian rules, matching Text.Init("ru"): the
+            // plural formatter takes its rules from the UI culture.
+            System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.GetCultureInfo("ru");
             FSM.ShowFsmEnterState = true;
             Text.Init("ru");
         }

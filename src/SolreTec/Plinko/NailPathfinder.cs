@@ -4,7 +4,6 @@ using ZalmeNo;
 using ZalmeNo.Base;
 using ZalmeNo.Path;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace SolreTec.Plinko
 {

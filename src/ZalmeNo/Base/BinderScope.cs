@@ -1,4 +1,3 @@
-using RavingBots.MultiInput;
 using ZalmeNo.Model;
 using UnityEngine;
 

@@ -18,6 +18,7 @@ namespace ZalmeNo.Settings
         public static object Get(string key, object def = null) => Instance.Get(key, def);
         public static T Get<T>(string key, T def = default) => Instance.Get(key, def);
         public static int GetInt(string key, int def = 0) => Instance.GetInt(key, def);
+        public static long GetLong(string key, long def = 0) => Instance.GetLong(key, def);
         public static bool GetBool(string key, bool def = false) => Instance.GetBool(key, def);
         public static string GetString(string key, string def = null) => Instance.GetString(key, def);
         public static void Inc(string key, int by = 1) => Instance.Inc(key, by);

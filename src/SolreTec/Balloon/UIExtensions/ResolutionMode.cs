@@ -2,7 +2,6 @@ using Coffee.UIExtensions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 
 namespace SolreTec.Balloon.UIExtensions
 {

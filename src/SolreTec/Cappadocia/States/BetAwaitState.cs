@@ -6,6 +6,8 @@ using UnityEngine;
 using ZalmeNo.Settings;
 using SolreTec.Common.Device;
 using ZalmeNo.Internal.Proto.QuadaNia;
+using SolreTec.MiniAppsCommon.Client;
+using UniRx;
 
 namespace SolreTec.Cappadocia.States
 {
@@ -21,6 +23,33 @@ namespace SolreTec.Cappadocia.States
         public void Enter()
         {
             Model.EventManager.Invoke("AwaitingBet");
+        }
+
+        /// <summary>
+        /// The first button sends the bet that the balance covers, the second cycles the bet and
+        /// both held start the hold to leave.
+        /// </summary>
+        [Bind("OnPlayerInputEvent")]
+        void InputReceived(ECustomInputCode input, EButtonMode mode)
+        {
+            if (input == ECustomInputCode.DoubleButton)
+                Model.EventManager.Invoke(mode == EButtonMode.Down ? "StartHoldExit" : "StopHoldExit");
+            if (input == ECustomInputCode.SecondButton && mode == EButtonMode.Up)
+                Model.Inc("BetArrayIndex");
+            if (input != ECustomInputCode.FirstButton || mode != EButtonMode.Up)
+                return;
+            if (Model.Get<ulong>("BetValue") > Model.Get<ulong>("BalanceValue"))
+            {
+                Model.EventManager.Invoke("UI_InsufficientBalance");
+                return;
+            }
+            MiniAppsGameClient.Instance
+                .Request(new PSplitPilotGameRequest
+                {
+                    Bet = new PSplitPilotBet { Place = (uint)PlayerIndex, Bet = Model.Get<ulong>("BetValue") }
+                }, playerId: (uint)PlayerIndex)
+                .ObserveOnMainThread()
+                .Subscribe(uf, err => Log.Error("Server Request error during " + GetType().Name + ": " + err));
         }
 
 

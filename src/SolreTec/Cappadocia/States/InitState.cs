@@ -32,7 +32,7 @@ namespace SolreTec.Cappadocia.States
         void SendInitCall()
         {
             Model.EventManager.Invoke("InitGame");
-            // multiSendData carries the player index so the shared cabinet routes the reply to
+            // playerId carries the player index so the shared cabinet routes the reply to
             // this seat.
             MiniAppsGameClient.Instance
                 .Request(new PSplitPilotGameRequest

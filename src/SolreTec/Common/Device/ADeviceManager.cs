@@ -42,10 +42,6 @@ namespace SolreTec.Common.Device
         {
         }
 
-        protected virtual void Update()
-        {
-        }
-
         /// <summary>
         /// Matches the devices to seats: a known device keeps its seat (by id, or by location when
         /// it comes back), a new one gets its saved index if free, else the lowest free index from

@@ -12,6 +12,7 @@ namespace SolreTec.Common.Device
         DoubleButton,
         
         ScrollMoveDown,
-        ScrollMoveUp
+        ScrollMoveUp,
+        QrCodeScanner
     }
 }

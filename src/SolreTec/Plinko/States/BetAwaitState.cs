@@ -1,4 +1,3 @@
-using Sirenix.Utilities;
 using SolreTec.Common.Device;
 using ZalmeNo;
 using ZalmeNo.Base;
