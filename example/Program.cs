@@ -20,7 +20,7 @@ namespace Example
             // kept to errors; the FSMs' state changes still print.
             ((Logger)repository.GetLogger("ZalmeNo")).Level = Level.Error;
             ((Logger)repository.GetLogger(typeof(ZalmeNo.FSM.FSM).FullName)).Level = Level.Info;
-            var hall = Hall.Build(FroggerPrefab.Build(), CappadociaPrefab.Build(), PlinkoPrefab.Build(), TowerPrefab.Build());
+            var hall = Hall.Build(FroggerPrefab.Build(), BalloonPrefab.Build(), CappadociaPrefab.Build(), PlinkoPrefab.Build(), TowerPrefab.Build());
             hall.RealTime = true;
             hall.Wait(0.5f);
             string line;

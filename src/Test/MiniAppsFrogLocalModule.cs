@@ -20,7 +20,12 @@ namespace Test
             ValueFormat = "{Value:pt(cur,0.01)}{Cur}",
             Kfs = { 108, 215, 375, 499, 666, 766, 936, 1214, 1678, 2210 }
         };
-        private PFrogState _currentFrogState;
+        /// <summary>
+        /// Each place plays its own round; this is the round of the place whose request is handled.
+        /// </summary>
+        private PFrogState _currentFrogState { get => _states.GetValueOrDefault(_place); set => _states[_place] = value; }
+        private readonly Dictionary<uint, PFrogState> _states = new Dictionary<uint, PFrogState>();
+        private uint _place;
         private LocalServerBalances _balances;
         private ulong _lastStateId = 100;
         private ulong _lastBetId = 100;
@@ -28,10 +33,11 @@ namespace Test
         private System.Random _random = new System.Random();
 
         /// <summary>
-        /// Set by Bet and never cleared, so after the first bet Pull no longer re-enters Bet
+        /// Set by Bet and never cleared, so after a place's first bet Pull no longer re-enters Bet
         /// through the null check.
         /// </summary>
-        private PFrogBet _currentBet;
+        private PFrogBet _currentBet { get => _bets.GetValueOrDefault(_place); set => _bets[_place] = value; }
+        private readonly Dictionary<uint, PFrogBet> _bets = new Dictionary<uint, PFrogBet>();
 
         public void Init(LocalServerBalances balances, AxTcpClient<PClientRequest, PClientResponse>.DReceiveDelegate onReceiveEvent)
         {
@@ -44,6 +50,7 @@ namespace Test
             if (request.Frog == null)
                 return false;
             response.Frog = new PFrogGameResponse();
+            _place = request.PlaceId;
             
             if (request.Frog.Info)
                 response.Frog.Info = _info.Clone();

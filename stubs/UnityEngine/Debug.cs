@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Debug (to the console) and the inspector/scripting attributes, FormerlySerializedAs included.
+// Stands in for UnityEngine.Debug (to the console) and the inspector/scripting attributes.
 using System;
 
 namespace UnityEngine
@@ -63,16 +63,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute
     {
-    }
-}
-
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-        }
     }
 }
