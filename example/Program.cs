@@ -17,9 +17,8 @@ namespace Example
             var repository = LogManager.GetRepository(typeof(Program).Assembly);
             BasicConfigurator.Configure(repository);
             // The game code's own chatter (a warning per empty place on every balance update) is
-            // kept to errors; the FSMs' state changes still print.
+            // kept to errors; the states' own logs, the FSMs' state changes among them, still print.
             ((Logger)repository.GetLogger("ZalmeNo")).Level = Level.Error;
-            ((Logger)repository.GetLogger(typeof(ZalmeNo.FSM.FSM).FullName)).Level = Level.Info;
             var hall = Hall.Build(FroggerPrefab.Build(), BalloonPrefab.Build(), CappadociaPrefab.Build(), PlinkoPrefab.Build(), TowerPrefab.Build());
             hall.RealTime = true;
             hall.Wait(0.5f);

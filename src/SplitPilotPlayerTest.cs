@@ -83,9 +83,11 @@ public class SplitPilotPlayerTest : MonoBehaviourLight
                 Bet = 100
             }
         }, null, PlayerId).ObserveOnMainThread();
-        // The response is ignored, and the display updates only through the model change events.
+        // The accepted bet is kept in the model, and the display updates only through the model
+        // change events.
         response.Subscribe(res =>
         {
+            Model.Set($"P{ PlayerId }PilotBet", res.SplitPilot.Bet);
         }, Log.Error);
     }
     
@@ -100,6 +102,7 @@ public class SplitPilotPlayerTest : MonoBehaviourLight
         }, null, PlayerId).ObserveOnMainThread();
         response.Subscribe(res =>
         {
+            Model.Set($"P{ PlayerId }PilotBet", res.SplitPilot.Bet);
         }, Log.Error);
     }
     
@@ -112,7 +115,7 @@ public class SplitPilotPlayerTest : MonoBehaviourLight
     {
         // A new betting phase clears the shown bet, because the previous round's bet is no longer
         // current.
-        if(State.GameState == PEventGameState.Bet)
+        if(State.GameState == PEventGameState.Bet && _currentBet?.StateId != State.Id)
             OnPilotBetChanged(null);
         _stateInfo.text = "StateInfo:\n" +
                           $"Id={ State.Id }\n" +

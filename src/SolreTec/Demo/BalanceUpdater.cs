@@ -23,7 +23,7 @@ namespace SolreTec.Demo
             if (_client == null) _client = Model.Get("PlayerClient", (PlayerClient) null);
             if (_client != null)
             {
-                _client.Request(new PFrogGameRequest())
+                _client.Request(new PFrogGameRequest { Info = true })
                     .Subscribe((resp) => Log.Debug("Balance Updated"),
                         (err) => Log.Error("Error updating balance"));
             }

@@ -43,7 +43,7 @@ namespace SolreTec.Demo
 
             Set("Bet", (long) vals[idx]);
             // Example: with format "{Value} FUN" and a bet of 5 this shows "5 FUN".
-            Set("BetText", Smart.Format(ValueFormat(), new { Value = (long) vals[idx] }));
+            Set("BetText", Smart.Format(ValueFormat(), new { Value = (long) vals[idx], Cur = this.Get<PBalance>("Balance", new PBalance()).Currency }));
         }
         
         [Bind]
@@ -53,7 +53,7 @@ namespace SolreTec.Demo
             // Falls back to an empty PBalance when "Balance" holds no PBalance yet, such as the
             // 0ul default.
             var b = this.Get<PBalance>("Balance", new PBalance());
-            var val = Smart.Format(ValueFormat(), new { Value = (long) b.Value, Currency = b.Currency });
+            var val = Smart.Format(ValueFormat(), new { Value = (long) b.Value, Cur = b.Currency });
             Set("BalanceText", val);
         }
     }

@@ -20,7 +20,7 @@ namespace ZalmeNo.FSM
 
         protected virtual DynamicModel Model => Settings.Model.Instance;
 
-        protected ILog Log => _log ?? (_log = LogManager.GetLogger(GetType().Name));
+        protected internal ILog Log => _log ?? (_log = LogManager.GetLogger(GetType().Name));
 
         public string Name => GetType().GetCustomAttribute<State>()?.Name ?? GetType().Name;
 
@@ -42,7 +42,7 @@ namespace ZalmeNo.FSM
     public class FSM : IDisposable
     {
         /// <summary>
-        /// When set, every state that any FSM enters is logged.
+        /// When set, every state that any FSM enters is logged by the state's own logger.
         /// </summary>
         public static bool ShowFsmEnterState { get; set; }
 
@@ -101,7 +101,7 @@ namespace ZalmeNo.FSM
             Current = next;
             if (ShowFsmEnterState)
             {
-                FsmLog.Info($"Enter state {name} ({next.GetType().FullName})");
+                next.Log.Info($"Enter state {name}");
             }
             var methods = next.Methods().ToList();
             foreach (var method in methods)
