@@ -19,7 +19,10 @@ namespace Example
             // The game code's own chatter (a warning per empty place on every balance update) is
             // kept to errors; the states' own logs, the FSMs' state changes among them, still print.
             ((Logger)repository.GetLogger("ZalmeNo")).Level = Level.Error;
-            var hall = Hall.Build(FroggerPrefab.Build(), BalloonPrefab.Build(), CappadociaPrefab.Build(), PlinkoPrefab.Build(), TowerPrefab.Build());
+            var scene = args.Length > 0 ? args[0] : "hall";
+            var hall = scene == "demo" ? DemoScene.Build()
+                : scene == "panels" ? PanelsScene.Build()
+                : Hall.Build(FroggerPrefab.Build(), BalloonPrefab.Build(), CappadociaPrefab.Build(), PlinkoPrefab.Build(), TowerPrefab.Build());
             hall.RealTime = true;
             hall.Wait(0.5f);
             string line;
