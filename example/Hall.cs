@@ -31,7 +31,7 @@ namespace Example
 
         public MiniGamesController Controller { get; private set; }
 
-        public MultiDeviceManager Devices { get; private set; }
+        public ADeviceManager Devices { get; private set; }
 
         /// <summary>
         /// Commands of another scene: given the command's words, returns what it prints, or null
@@ -57,9 +57,36 @@ namespace Example
 
         public static Hall Build(params GameObject[] gamePrefabs)
         {
+            return Build(() => Add<MultiDeviceManager>("DeviceManager"), gamePrefabs);
+        }
+
+        /// <summary>
+        /// The hall with the joystick-only RewiredJsDeviceManager in place of MultiDeviceManager,
+        /// set as a scene sets it: buttons 1 to 4 are the first and second buttons, scroll up and
+        /// scroll down.
+        /// </summary>
+        public static Hall Joysticks(params GameObject[] gamePrefabs)
+        {
+            return Build(() =>
+            {
+                var holder = new GameObject("DeviceManager");
+                holder.SetActive(false);
+                var manager = holder.AddComponent<RewiredJsDeviceManager>();
+                manager.FirstButton = new List<string> { "Button 1" };
+                manager.SecondButton = new List<string> { "Button 2" };
+                manager.ScrollMoveUp = new List<string> { "Button 3" };
+                manager.ScrollMoveDown = new List<string> { "Button 4" };
+                manager.DeviceFileName = "players_joysticks.device";
+                holder.SetActive(true);
+                return manager;
+            }, gamePrefabs);
+        }
+
+        private static Hall Build(Func<ADeviceManager> devices, GameObject[] gamePrefabs)
+        {
             var hall = Scene();
             Add<MiniGamesGameUpdater>("GameUpdater");
-            hall.Devices = Add<MultiDeviceManager>("DeviceManager");
+            hall.Devices = devices();
 
             var seat = FrameLoop.CreatePrefab("Player");
             seat.AddComponent<BinderScopeExt>();

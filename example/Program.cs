@@ -3,6 +3,7 @@ using log4net;
 using log4net.Config;
 using log4net.Core;
 using log4net.Repository.Hierarchy;
+using UnityEngine;
 
 namespace Example
 {
@@ -22,7 +23,8 @@ namespace Example
             var scene = args.Length > 0 ? args[0] : "hall";
             var hall = scene == "demo" ? DemoScene.Build()
                 : scene == "panels" ? PanelsScene.Build()
-                : Hall.Build(FroggerPrefab.Build(), BalloonPrefab.Build(), CappadociaPrefab.Build(), PlinkoPrefab.Build(), TowerPrefab.Build());
+                : scene == "joysticks" ? Hall.Joysticks(Games())
+                : Hall.Build(Games());
             hall.RealTime = true;
             hall.Wait(0.5f);
             string line;
@@ -30,6 +32,11 @@ namespace Example
             {
                 Console.Write(hall.Command(line));
             }
+        }
+
+        private static GameObject[] Games()
+        {
+            return new[] { FroggerPrefab.Build(), BalloonPrefab.Build(), CappadociaPrefab.Build(), PlinkoPrefab.Build(), TowerPrefab.Build() };
         }
     }
 }

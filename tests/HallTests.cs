@@ -48,6 +48,28 @@ namespace MiniGames.Tests
         }
 
         [Fact]
+        public void ARepluggedMousePressesOnlyItsNewSeat()
+        {
+            var hall = Hall.Build();
+            hall.Controller.HidePlayerTime = 0.3f;
+            hall.Command("mouse 1");
+            hall.Wait(1.5f);
+            var removed = Listen(hall.Seat(1));
+            hall.Command("unplug 1");
+            Thread.Sleep(400);
+            hall.Wait(0.5f);
+            Assert.Empty(MiniGamesController.ActivePlayers);
+
+            hall.Command("mouse 1");
+            hall.Wait(1.5f);
+            var seat = Listen(hall.Seat(1));
+            hall.Command("press 1 left");
+
+            Assert.Empty(removed.Inputs);
+            Assert.Equal(new[] { "FirstButton Down", "FirstButton Up" }, seat.Inputs);
+        }
+
+        [Fact]
         public void PressesReachTheSeatsFsmAndBothButtonsHeldGiveDoubleButton()
         {
             var hall = Hall.Build();

@@ -39,6 +39,9 @@ namespace ZalmeNo.Base
             Settings.Model.EventManager.RemoveAction("RedrawScopeCameras", SendRedrawCamera);
         }
 
+        // BinderScope is a plain MonoBehaviour, so the engine's own OnDestroy runs the [OnDestroy] Unsub.
+        private void OnDestroy() => Unsub();
+
         private void InputReceived(ECustomInputCode input, bool down)
         {
             // Presses that arrive before the game is loaded are dropped, not queued.
