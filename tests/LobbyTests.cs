@@ -1,5 +1,6 @@
 using Example;
 using SolreTec;
+using SolreTec.Frogger;
 using UnityEngine;
 using Xunit;
 
@@ -35,6 +36,44 @@ namespace MiniGames.Tests
             var show = hall.Show();
             Assert.Contains("Seat 1: Blank,", show);
             Assert.Contains("Seat 2: Lobby,", show);
+        }
+
+        [Fact]
+        public void ADoubleClickBuildsTheGameOnce()
+        {
+            var hall = Start();
+            hall.Command("press 1 right");
+            hall.Command("press 1 right");
+            hall.Wait(2);
+            Assert.Single(hall.Seat(1).GetComponentsInChildren<FroggerGameFSM>());
+        }
+
+        [Fact]
+        public void ScannerKeyOfAJoystickMovesOnlyItsSeatsLobby()
+        {
+            var hall = Hall.Build(FroggerPrefab.Build(), FrameLoop.CreatePrefab("Blank"));
+            hall.Command("mouse 1");
+            hall.Command("joy 2");
+            hall.Wait(1);
+            hall.Command("joypress 2 Button 5");
+            hall.Command("joypress 2 Button 2");
+            hall.Wait(1);
+            var show = hall.Show();
+            Assert.Contains("Seat 1: Lobby,", show);
+            Assert.Contains(": Blank,", show);
+        }
+
+        [Fact]
+        public void BetShowsAgainWhenAGameOpensAfterTheLobby()
+        {
+            var hall = Start(true);
+            hall.Command("down 1 both");
+            hall.Wait(3.5f);
+            hall.Command("up 1 both");
+            hall.Wait(1);
+            hall.Command("press 1 right");
+            hall.Wait(2);
+            Assert.Contains("Bet: " + 10UL.FormatValue(), hall.Show());
         }
 
         [Theory]

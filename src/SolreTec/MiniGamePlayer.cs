@@ -34,8 +34,7 @@ namespace SolreTec
                 Destroy(CurrentGameObj);
 
             CurrentGameData = newGame;
-            // If StartGame runs twice within the delay, CurrentGameData holds the last game, so
-            // both pending calls build that game.
+            // The lobby blocks its clicks from here until it shows again, so one game is built.
             Invoke(nameof(MakeNewGame), 0.3f);
         }
 
@@ -47,6 +46,9 @@ namespace SolreTec
             CurrentGameObj.transform.SetSiblingIndex(1);
             CurrentGameObj.SetActive(true);
             Lobby.SetActive(false);
+            // ToLobby cleared the bet label; a game that keeps the stored bet sets no new one.
+            if (Model.ContainsKey("BetValue"))
+                Model.Refresh("BetValue");
         }
 
         public virtual void UpdateDeviceData(int index, APlayerDevice device)

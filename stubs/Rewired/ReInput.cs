@@ -26,7 +26,7 @@ namespace Rewired
         public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
 
         /// <summary>Plugs in joystick id with buttons "Button 1".."Button {buttons}" and axes "Axis 1".."Axis {axes}"; raises ControllerConnectedEvent.</summary>
-        public static void PlugJoystick(int id, string name, int buttons = 4, int axes = 2)
+        public static void PlugJoystick(int id, string name, int buttons = 5, int axes = 2)
         {
             if (controllers.List.Any(j => j.id == id))
             {

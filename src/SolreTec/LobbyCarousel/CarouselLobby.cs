@@ -50,6 +50,7 @@ namespace SolreTec.LobbyCarousel
             }
         }
         private void OnEnable() {
+            blockClick = false;
             Model?.EventManager.AddAction<ECustomInputCode, EButtonMode>("OnPlayerInputEvent", InputReceived);
         }
 
@@ -107,8 +108,10 @@ namespace SolreTec.LobbyCarousel
 
         public override void Click()
         {
-            // While blockClick is set, clicks from both input and UI are ignored.
+            // While blockClick is set, clicks from both input and UI are ignored; a click sets it
+            // until the lobby shows again, so the game is built once.
             if (blockClick) return;
+            blockClick = true;
             base.Click();
         }
     }

@@ -7,9 +7,9 @@ using UnityEngine.Events;
 namespace SolreTec.Common.Device
 {
     /// <summary>
-    /// Joystick source for the multi-device manager: buttons 1 to 4 of each Rewired joystick are
-    /// FirstButton, SecondButton, ScrollMoveUp and ScrollMoveDown; every change of the frame is
-    /// reported.
+    /// Joystick source for the multi-device manager: buttons 1 to 5 of each Rewired joystick are
+    /// FirstButton, SecondButton, ScrollMoveUp, ScrollMoveDown and QrCodeScanner; every change of
+    /// the frame is reported.
     /// </summary>
     public class JoystickRewiredModule : IMultiDeviceModule
     {
@@ -18,7 +18,8 @@ namespace SolreTec.Common.Device
             ECustomInputCode.FirstButton,
             ECustomInputCode.SecondButton,
             ECustomInputCode.ScrollMoveUp,
-            ECustomInputCode.ScrollMoveDown
+            ECustomInputCode.ScrollMoveDown,
+            ECustomInputCode.QrCodeScanner
         };
 
         private UnityAction _updateDevices;
