@@ -46,6 +46,8 @@ namespace MiniGames.Tests
             _hall.Seat(1).StartGame(MiniGamesController.main.Games[0]);
             _hall.Wait(1);
             Assert.Equal("BetAwait", FsmState);
+            // The balance shown in the lobby is shown again in the server's format.
+            Assert.Contains("Balance: 1000.00FUN | Bet: 0.10FUN", _hall.Show());
         }
 
         private void WaitFor(Func<bool> done)

@@ -19,9 +19,9 @@ namespace MiniGames.Tests
 
         /// <summary>
         /// Seat 1 in Frogger's betting state, bets {10, 50, 100, 500, 1000, 10000}, balance 100000;
-        /// the local Frog module wins each jump with rateWin percent.
+        /// the local Frog module wins each jump with rateWin percent and rolls a bonus with rateRoll.
         /// </summary>
-        private void Start(int rateWin)
+        private void Start(int rateWin, int rateRoll = 0)
         {
             hall = Hall.Build(FroggerPrefab.Build());
             hall.Command("mouse 1");
@@ -31,6 +31,7 @@ namespace MiniGames.Tests
             seat = hall.Seat(1).binderScope.Model;
             var modules = (List<IMiniAppsLocalModule>)typeof(MiniAppsLocalServer).GetField("_handlers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameClient.Instance.Server);
             Hall.SetField(modules.OfType<MiniAppsFrogLocalModule>().Single(), "_rateWin", rateWin);
+            Hall.SetField(modules.OfType<MiniAppsFrogLocalModule>().Single(), "_rateRoll", rateRoll);
         }
 
         private string State => hall.Seat(1).binderScope.Fsm.CurrentName;
@@ -78,6 +79,18 @@ namespace MiniGames.Tests
             Assert.Equal(("GameWin", 221000ul, 322500ul), (State, seat.Get<ulong>("WinAmount"), Balance));
             hall.Wait(8);
             Assert.Equal(("BetAwait", -1), (State, seat.GetInt("FrogJumpPosition")));
+        }
+
+        [Fact]
+        public void ARolledBonusGrowsPrizeSumPaysTheBalanceAndSendsTheMoped()
+        {
+            Start(100, 100);
+            var mopeds = new List<ulong>();
+            seat.EventManager.AddAction<ulong>("SpawnMoped", mopeds.Add);
+            Jump();
+            Jump();
+            Assert.Equal((100000ul - 10 + 200, 200ul), (Balance, seat.Get<ulong>("PrizeSum")));
+            Assert.Equal(new[] { 100ul, 100ul }, mopeds);
         }
 
         [Fact]

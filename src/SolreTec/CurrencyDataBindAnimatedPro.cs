@@ -39,11 +39,24 @@ namespace SolreTec
             }
 
             Model.EventManager.AddAction<ulong>($"On{fieldName}Changed", OnValueChanged);
+            Settings.Model.EventManager.AddAction<string>("OnValueFormatChanged", OnFormatChanged);
         }
 
         private void OnDisable()
         {
             Model.EventManager.RemoveAction<ulong>($"On{fieldName}Changed", OnValueChanged);
+            Settings.Model.EventManager.RemoveAction<string>("OnValueFormatChanged", OnFormatChanged);
+        }
+
+        /// <summary>
+        /// A value shown before the server's format arrived is shown again in that format.
+        /// </summary>
+        private void OnFormatChanged(string format)
+        {
+            if (oldValue != 0 || ShowZero)
+            {
+                TargetText.text = GameUtils.FormatValue(oldValue);
+            }
         }
 
         public void Start()

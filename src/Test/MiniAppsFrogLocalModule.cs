@@ -145,6 +145,10 @@ namespace Test
                     _currentFrogState.State = PFrogStateStatus.InPlay;
                 
                 _currentFrogState.Value = _currentFrogState.Kfs[(int)_currentFrogState.StepCount];
+                // Each step may roll a bonus: it grows the round's PrizeSum and is paid at once.
+                var bonus = CheckInsertRollBonus();
+                _currentFrogState.PrizeSum += bonus;
+                _balances.ChangeBalance(pull.Bet.PlaceId, (long)bonus);
                 // On the last step the round is cashed out for the player automatically.
                 if((int)_currentFrogState.StepCount == _currentFrogState.Kfs.Count - 1)
                     TakeHandle(new PFrogTake(){Bet = new PFrogBet(){PlaceId = pull.Bet.PlaceId}}, response);

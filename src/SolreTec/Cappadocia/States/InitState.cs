@@ -48,7 +48,7 @@ namespace SolreTec.Cappadocia.States
         void OnServerResponse(PClientResponse response)
         {
             var s = response.SplitPilot;
-            Model.Set("ValueFormat", s.Info.ValueFormat);
+            ZalmeNo.Settings.Model.Set("ValueFormat", s.Info.ValueFormat);
             // Balances is indexed from zero while PlayerIndex starts at 1.
             ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], true);
             ServerToClient.Upd_BetArr(PlayerIndex, s.Info.Bets);
