@@ -1,11 +1,7 @@
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using Example;
 using SolreTec;
 using SolreTec.Balloon;
 using SolreTec.Common.Internal.Client;
-using SolreTec.Common.Internal.LocalServer;
 using Test;
 using Xunit;
 using ZalmeNo.Model;
@@ -29,8 +25,7 @@ namespace MiniGames.Tests
             hall.Command("mouse 1");
             hall.Wait(1.5f);
             var server = (MiniAppsLocalServer)GameClient.Instance.Server;
-            var modules = (List<IMiniAppsLocalModule>)server.GetType().GetField("_handlers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server);
-            Hall.SetField(modules.OfType<MiniAppsBalloonLocalModule>().Single(), "_rateWin", winPercent);
+            Hall.SetField(LocalServer.Module<MiniAppsBalloonLocalModule>(), "_rateWin", winPercent);
             server.Balances.ChangeBalance(1, -drain);
             hall.Seat(1).StartGame(MiniGamesController.main.Games[0]);
             hall.Wait(1.5f);

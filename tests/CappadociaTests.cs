@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Example;
 using SolreTec;
 using SolreTec.Common.Internal.Client;
@@ -32,8 +31,7 @@ namespace MiniGames.Tests
         {
             _hall.Command("mouse 1");
             _hall.Wait(1.5f);
-            var handlers = (List<IMiniAppsLocalModule>)typeof(MiniAppsLocalServer).GetField("_handlers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameClient.Instance.Server);
-            Hall.SetField(handlers.OfType<MiniAppsSplitPilotLocalModule>().Single(), "_random", new HalfRandom());
+            Hall.SetField(LocalServer.Module<MiniAppsSplitPilotLocalModule>(), "_random", new HalfRandom());
             _seat = _hall.Seat(1).binderScope.Model;
         }
 

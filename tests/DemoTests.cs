@@ -1,4 +1,6 @@
 using Example;
+using SolreTec.Common.Internal.Client;
+using Test;
 using Xunit;
 using ZalmeNo.Internal.Proto.QuadaNia;
 
@@ -23,9 +25,15 @@ namespace MiniGames.Tests
             Assert.Contains("Player 1: state Ready, balance 100000, bet 10 (index 0", hall.Show());
 
             // The balance poll brings a change made on the server.
-            SolreTec.Common.Internal.Client.GameClient.Instance.Server.Balances.ChangeBalance(1, -500);
+            GameClient.Instance.Server.Balances.ChangeBalance(1, -500);
             hall.Wait(1.2f);
             Assert.Contains("BalanceText: 995.00FUN | BetText: 0.10FUN", hall.Show());
+
+            // Jump sends the frog pull with the bet (no bonus rolled).
+            Hall.SetField(LocalServer.Module<MiniAppsFrogLocalModule>(), "_rateRoll", 0);
+            hall.Command("fsm 1 OnBtn Jump");
+            Assert.Contains("Player 1: state JumpRequest, balance 99490", hall.Show());
+            Assert.Contains("Player 2: state Ready, balance 100000", hall.Show());
         }
 
         [Fact]
@@ -33,6 +41,7 @@ namespace MiniGames.Tests
         {
             var hall = PanelsScene.Build();
             hall.Wait(1);
+            Hall.SetField(LocalServer.Module<MiniAppsFrogLocalModule>(), "_rateRoll", 0);
             hall.Command("button FrogBet");
             hall.Command("button PilotBet");
             hall.Wait(0.5f);

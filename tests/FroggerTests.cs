@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using Example;
 using SolreTec;
 using SolreTec.Common.Internal.Client;
-using SolreTec.Common.Internal.LocalServer;
 using Test;
 using Xunit;
 using ZalmeNo.Internal.Proto.QuadaNia;
@@ -29,9 +26,8 @@ namespace MiniGames.Tests
             hall.Seat(1).StartGame(MiniGamesController.main.Games[0]);
             hall.Wait(2);
             seat = hall.Seat(1).binderScope.Model;
-            var modules = (List<IMiniAppsLocalModule>)typeof(MiniAppsLocalServer).GetField("_handlers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameClient.Instance.Server);
-            Hall.SetField(modules.OfType<MiniAppsFrogLocalModule>().Single(), "_rateWin", rateWin);
-            Hall.SetField(modules.OfType<MiniAppsFrogLocalModule>().Single(), "_rateRoll", rateRoll);
+            Hall.SetField(LocalServer.Module<MiniAppsFrogLocalModule>(), "_rateWin", rateWin);
+            Hall.SetField(LocalServer.Module<MiniAppsFrogLocalModule>(), "_rateRoll", rateRoll);
         }
 
         private string State => hall.Seat(1).binderScope.Fsm.CurrentName;

@@ -42,6 +42,7 @@ namespace SolreTec.Demo
 
             scope.Fsm.Add(new Init(playerIndex, scope, client));
             scope.Fsm.Add(new Ready(playerIndex, scope, client));
+            scope.Fsm.Add(new JumpRequest(playerIndex, scope, client));
             scope.Fsm.Start("Init");
         }
 

@@ -4,6 +4,7 @@ using ZalmeNo;
 using ZalmeNo.Base;
 using ZalmeNo.FSM;
 using ZalmeNo.Internal.Proto.QuadaNia;
+using ZalmeNo.Model;
 using UniRx;
 
 namespace SolreTec.Demo.PlayerStates
@@ -35,7 +36,8 @@ namespace SolreTec.Demo.PlayerStates
                     {
                         Bet = new PFrogBet()
                         {
-                            Bet = (ulong) Model.GetLong("Bet", 1)
+                            Bet = (ulong) Model.GetLong("Bet", 1),
+                            PlaceId = (uint) PlayerIndex
                         }
                     }
                 }, trx)
@@ -51,6 +53,18 @@ namespace SolreTec.Demo.PlayerStates
                         request = false;
                     });
             
+        }
+
+        /// <summary>
+        /// Each Jump press sends the next jump of the round.
+        /// </summary>
+        [Bind]
+        public void OnBtn(string btn)
+        {
+            if (btn == "Jump")
+            {
+                Request();
+            }
         }
 
         public JumpRequest(int playerIndex, IBinderScope scope, IPlayerClientFrog client) : base(playerIndex, scope, client)

@@ -17,7 +17,7 @@ namespace SolreTec.Demo.PlayerStates
 
         /// <summary>
         /// The Bet button moves to the next bet; ChangeBets wraps the index back to 0 past the end
-        /// of the list.
+        /// of the list. The Jump button moves to JumpRequest, which sends the jump.
         /// </summary>
         [Bind]
         public void OnBtn(string btn)
@@ -26,6 +26,11 @@ namespace SolreTec.Demo.PlayerStates
             if (btn == "Bet")
             {
                 Model.Inc("BetIndex", 1);
+            }
+            else if (btn == "Jump")
+            {
+                Parent.Change("JumpRequest");
+                Parent.Invoke("OnBtn", btn);
             }
         }
 
