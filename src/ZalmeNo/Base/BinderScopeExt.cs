@@ -39,7 +39,8 @@ namespace ZalmeNo.Base
             Settings.Model.EventManager.RemoveAction("RedrawScopeCameras", SendRedrawCamera);
         }
 
-        // BinderScope is a plain MonoBehaviour, so the engine's own OnDestroy runs the [OnDestroy] Unsub.
+        // BinderScope is a plain MonoBehaviour, whose [OnDestroy] methods nothing runs: the
+        // engine's own OnDestroy runs Unsub.
         private void OnDestroy() => Unsub();
 
         private void InputReceived(ECustomInputCode input, bool down)
