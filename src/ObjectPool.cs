@@ -18,7 +18,8 @@ public abstract class ObjectPool<T> : MonoBehaviourLight where T : MonoBehaviour
     private void Awake()
     {
         Init();
-        // Preallocated items are created active and hidden after a delay instead of right away.
+        // Preallocated items are created active and hidden after a delay instead of right away;
+        // items handed out before then stay out.
         OnDelay(StartThis);
     }
 
@@ -36,7 +37,7 @@ public abstract class ObjectPool<T> : MonoBehaviourLight where T : MonoBehaviour
 
     protected void StartThis()
     {
-        _items.ForEach((t) => t.gameObject.SetActive(false));
+        _items.Take(sizeStart).ToList().ForEach((t) => t.gameObject.SetActive(false));
     }
 
     private T CreateNewItem()

@@ -66,6 +66,8 @@ namespace MiniGames.Tests
             Inflate();
             Inflate();
             Inflate();
+            LocalServer.Without<MiniAppsBalloonLocalModule>(() => hall.Command("press 1 right"));
+            Assert.Equal(("BetAwait", 2), (State, model.GetInt("BalloonLVL")));
             hall.Command("press 1 right");
 
             Assert.Equal(("Take", 10 * 375ul / 100), (State, model.Get<ulong>("WinAmount")));

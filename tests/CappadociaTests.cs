@@ -126,6 +126,9 @@ namespace MiniGames.Tests
             var round = State.Id;
             _hall.Command("press 1 left");
             Assert.Equal("Fly", FsmState);
+            // A failed cash-out waits for the flight's end.
+            LocalServer.Without<MiniAppsSplitPilotLocalModule>(() => _hall.Command("press 1 right"));
+            Assert.Equal("TakeAwait", FsmState);
 
             WaitFor(() => FsmState == "Fail");
             Assert.Equal(PEventGameState.Win, State.GameState);
@@ -136,6 +139,17 @@ namespace MiniGames.Tests
             Assert.Equal(round + 1, State.Id);
             _hall.Command("press 1 left");
             Assert.Equal("Fly", FsmState);
+        }
+
+        [Fact]
+        public void ARestartStopsTheCashOutSpeedUp()
+        {
+            StartGame();
+            _seat.EventManager.Invoke("TakeMoney");
+            _hall.Wait(0.5f);
+            _seat.EventManager.Invoke("RestartGame");
+            _hall.Wait(0.5f);
+            Assert.Equal(0f, _seat.GetFloat("BGScrollSpeed"));
         }
 
         [Fact]

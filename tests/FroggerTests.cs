@@ -61,6 +61,10 @@ namespace MiniGames.Tests
             Assert.Equal("BetAwait", State);
             Assert.True(hall.Seat(1).CurrentGameObj.activeSelf);
 
+            // A failed cash-out goes back to the bet state, where it can be sent again.
+            LocalServer.Without<MiniAppsFrogLocalModule>(() => hall.Command("press 1 right"));
+            Assert.Equal(("BetAwait", 90000ul), (State, Balance));
+
             // Cash-out at the second step: 10000 × 2.15.
             hall.Command("press 1 right");
             Assert.Equal(("Take", 21500ul, 111500ul), (State, seat.Get<ulong>("WinAmount"), Balance));

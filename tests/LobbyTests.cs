@@ -49,6 +49,16 @@ namespace MiniGames.Tests
         }
 
         [Fact]
+        public void TwoStartsBeforeTheBuildBuildTheGameOnce()
+        {
+            var hall = Start();
+            hall.Seat(1).StartGame(hall.Controller.Games[0]);
+            hall.Seat(1).StartGame(hall.Controller.Games[0]);
+            hall.Wait(1);
+            Assert.Single(hall.Seat(1).GetComponentsInChildren<FroggerGameFSM>());
+        }
+
+        [Fact]
         public void ScannerKeyOfAJoystickMovesOnlyItsSeatsLobby()
         {
             var hall = Hall.Build(FroggerPrefab.Build(), FrameLoop.CreatePrefab("Blank"));

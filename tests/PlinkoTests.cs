@@ -50,6 +50,35 @@ namespace MiniGames.Tests
         }
 
         [Fact]
+        public void AWinOfOddsNoGateShowsRelabelsAGateAndItsMapEntry()
+        {
+            var (hall, model) = Play(0);
+            var logic = hall.Seat(1).GetComponentInChildren<GameLogic>();
+            model.Set("PlinkoBallDropData", new DropData { TargetKF = 777, IsWin = true });
+            model.EventManager.Invoke("BetWin");
+
+            Assert.Equal(777ul, logic.KfToGate[777].DisplayKF);
+            Assert.All(logic.KfToGate, p => Assert.Equal(p.Key, p.Value.DisplayKF));
+        }
+
+        [Fact]
+        public void AnItemHandedOutBeforeThePoolsFirstFrameStaysOut()
+        {
+            Hall.Reset();
+            var holder = new GameObject("Hints");
+            holder.SetActive(false);
+            var pool = holder.AddComponent<OutUIPool>();
+            pool.prefab = FrameLoop.CreatePrefab("Hint").AddComponent<OutUIHint>();
+            pool.sizeStart = 2;
+            holder.SetActive(true);
+
+            var hint = pool.GetItem();
+            FrameLoop.Tick(0.1f);
+            Assert.True(hint.gameObject.activeSelf);
+            Assert.Equal(1, pool.CountActive());
+        }
+
+        [Fact]
         public void LostBallsFallOutAndLeavingIsRefusedWhileTheyRun()
         {
             var (hall, model) = Play(100);

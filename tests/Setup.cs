@@ -13,13 +13,26 @@ namespace MiniGames.Tests
 {
     internal static class LocalServer
     {
+        private static List<IMiniAppsLocalModule> Modules => (List<IMiniAppsLocalModule>)typeof(MiniAppsLocalServer).GetField("_handlers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameClient.Instance.Server);
+
         /// <summary>
         /// The scene's local server module of type T.
         /// </summary>
         public static T Module<T>()
         {
-            var modules = (List<IMiniAppsLocalModule>)typeof(MiniAppsLocalServer).GetField("_handlers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameClient.Instance.Server);
-            return modules.OfType<T>().Single();
+            return Modules.OfType<T>().Single();
+        }
+
+        /// <summary>
+        /// Runs the command with the module of type T taken out of the server, so the requests it
+        /// sends fail as the stream's error.
+        /// </summary>
+        public static void Without<T>(System.Action command) where T : IMiniAppsLocalModule
+        {
+            var module = Module<T>();
+            Modules.Remove(module);
+            command();
+            Modules.Add(module);
         }
     }
 }

@@ -77,11 +77,16 @@ namespace MiniGames.Tests
             Drop();
             Drop();
 
+            LocalServer.Without<TowerLocalModule>(() => hall.Command("press 1 right"));
+            Assert.Equal(("BetAwait", 1), (State, model.GetInt("CurrentFloor")));
             hall.Command("press 1 right");
             Assert.Equal("Take", State);
             Assert.Equal(50ul * 131 / 100, model.Get<ulong>("WinAmount"));
             Assert.Equal(100000ul - 50 + 65, model.Get<ulong>("BalanceValue"));
-            hall.Wait(3.5f);
+            // The roof lands on the tower as its last block.
+            hall.Wait(0.5f);
+            Assert.IsType<HouseBlock>(model.Get("LastPlacedBlock"));
+            hall.Wait(3f);
             Assert.Equal(("BetAwait", -1), (State, model.GetInt("CurrentFloor")));
         }
 

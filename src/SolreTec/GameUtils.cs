@@ -62,9 +62,8 @@ namespace SolreTec
         /// <returns>The converted string with the first character in uppercase.</returns>
         public static string FirstCharToUpper(string input)
         {
-            // Strings of length 0 or 1 are returned unchanged, so a single letter is not
-            // uppercased. A null input throws.
-            if (input.Length > 1)
+            // An empty string is returned unchanged. A null input throws.
+            if (input.Length > 0)
             {
                 return input[0].ToString().ToUpper() + input.Substring(1);
             }
@@ -164,7 +163,7 @@ namespace SolreTec
 
         /// <summary>
         /// Wraps v into [0, max). Example: CycleClamp(-0.25, 1) is 0.75 and CycleClamp(2.5, 1) is
-        /// 0.5. Exact negative multiples return max, not 0: -1 gives 1.
+        /// 0.5. Exact negative multiples give 0.
         /// </summary>
         public static float CycleClamp(float v, float max)
         {
@@ -173,7 +172,7 @@ namespace SolreTec
                 return v % max;
             }
 
-            return v % max + max;
+            return (v % max + max) % max;
         }
     }
 }

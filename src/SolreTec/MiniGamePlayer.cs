@@ -34,7 +34,9 @@ namespace SolreTec
                 Destroy(CurrentGameObj);
 
             CurrentGameData = newGame;
-            // The lobby blocks its clicks from here until it shows again, so one game is built.
+            // The lobby blocks its clicks from here until it shows again; a request that comes
+            // before the build replaces the pending one, so one game is built.
+            CancelInvoke(nameof(MakeNewGame));
             Invoke(nameof(MakeNewGame), 0.3f);
         }
 
@@ -82,9 +84,7 @@ namespace SolreTec
         public void OnBetArrayChanged ()
         {
             var array = Model.Get<uint[]>("BetArray", null);
-            // Aggregate with no seed throws on an empty array, so this needs at least one bet
-            // step.
-            Log.Debug("Set new bets array " + array.Select(i => i.ToString()).Aggregate((a, b) => a + "," + b));
+            Log.Debug("Set new bets array " + string.Join(",", array.Select(i => i.ToString())));
             if (Model.ContainsKey("BetArrayIndex"))
             {
                 // Clamps a stored index that now lies past the end of a shorter array. An empty

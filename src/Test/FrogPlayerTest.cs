@@ -87,9 +87,8 @@ namespace Test
 
         private void RequestTake()
         {
-            // Expects State and State.Bet to be set; before any bet this throws a
-            // NullReferenceException.
-            MiniAppsGameClient.Instance.Request(new PFrogGameRequest() {Take = new PFrogTake(){Bet = new PFrogBet(){Id = State.Bet.Id, StateId = State.Id, PlaceId = PlayerId}}},
+            // Before any bet the ids are 0, and the server's refusal is logged.
+            MiniAppsGameClient.Instance.Request(new PFrogGameRequest() {Take = new PFrogTake(){Bet = new PFrogBet(){Id = State?.Bet?.Id ?? 0, StateId = State?.Id ?? 0, PlaceId = PlayerId}}},
                     null, PlayerId)
                 .ObserveOnMainThread().Subscribe(res =>
                 {

@@ -133,9 +133,8 @@ namespace SolreTec.Cappadocia
 
             if (Rand.ModifyScale)
             {
-                // Scale depends only on the configured min/max ratio, not on the rolled distance,
-                // so all items from this layer share it.
-                var scale = Mathf.Lerp(0.5f, 1f, Rand.DistanceMin / Rand.DistanceMax);
+                // Scale follows the rolled distance, so nearer (faster) items are larger.
+                var scale = Mathf.Lerp(0.5f, 1f, distance / Rand.DistanceMax);
                 item.SetScale(scale);
 
             }

@@ -40,6 +40,7 @@ namespace SolreTec.Cappadocia
 
         public void OnRestart()
         {
+            Path?.StopPath();
             ScrollSpeed = 0f;
             BG.anchoredPosition = new Vector2(this.BG.anchoredPosition.x, StartY);
         }

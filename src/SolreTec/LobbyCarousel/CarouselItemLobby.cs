@@ -1,7 +1,6 @@
 using ZalmeNo.Carousel;
 using ZalmeNo.Settings;
 using ZalmeNo.Utils;
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -54,8 +53,8 @@ namespace SolreTec.LobbyCarousel
             {
                 _index = value;
                 // Wraps any index into the game list. For example, with 5 games, -7 % 5 = -2,
-                // which gives 2. With zero games this throws.
-                _index = Math.Abs(value % ElementCount);
+                // which gives 3. With zero games this throws.
+                _index = (value % ElementCount + ElementCount) % ElementCount;
                 gameLogo.sprite = MiniGamesController.main.Games[_index].LobbyLogo;
                 // A missing logo is hidden with alpha 0 rather than shown as an empty sprite.
                 gameLogo.color = gameLogo.color.SetA(MiniGamesController.main.Games[_index].LobbyLogo == null ? 0 : 1);

@@ -56,10 +56,12 @@ namespace SolreTec.Plinko
             if (!KfToGate.TryGetValue(Model.Get<DropData>("PlinkoBallDropData").TargetKF, out gate))
             {
                 // If no gate shows that multiplier, a random gate is relabelled so the ball still
-                // lands on the matching value.
+                // lands on the matching value, and the map follows its new value.
                 Log.Error("NO GATE with target kf FOUND! Forced to change one of the gate's values.");
                 gate = Gates[Random.Range(0, Gates.Length)];
+                KfToGate.Remove(gate.DisplayKF);
                 gate.DisplayKF = Model.Get<DropData>("PlinkoBallDropData").TargetKF;
+                KfToGate[gate.DisplayKF] = gate;
                 gate.Redraw();
             }
             

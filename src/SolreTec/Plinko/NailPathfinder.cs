@@ -110,11 +110,11 @@ namespace SolreTec.Plinko
                         node.Parent = startNode;
                         openList.Add(node);
                     }
-                    else if (step + node.H < node.F)
+                    else if (openList.Find(l => l.Pos == node.Pos) is var open && step + open.H < open.F)
                     {
-                        node.G = step;
-                        node.F = node.G + node.H;
-                        node.Parent = startNode;
+                        open.G = step;
+                        open.F = open.G + open.H;
+                        open.Parent = startNode;
                     }
                 }
             }

@@ -269,9 +269,6 @@ namespace SolreTec.Plinko
                     this.transform.position = QuadraticBezierLerp(startPos, midPoint, endPos, t);
                 }).Action(() =>
             {
-                // Reverses spin at the side peg so the rebound visibly turns the other way before
-                // the final spin is set below.
-                rotationSpeed *= -1;
                 bounceTarget.Hit();
                 startPos = this.transform.position;
                 endPos = to.GetTopHitPos();
@@ -297,6 +294,8 @@ namespace SolreTec.Plinko
                 {
                     this.rotationSpeed *= -1;
                 }
+                // Reverses spin at the side peg so the rebound visibly turns the other way.
+                rotationSpeed *= -1;
             }), durationList[currentPathID] * 0.45f,
                 0, 1, (t) =>
                 {

@@ -141,10 +141,9 @@ namespace SolreTec.Tower
             o.DistanceMultiplier = distanceMulti;
             if (Rand.ModifyScale)
             {
-                // Uses the configured range, not this object's distanceMulti, so every object of
-                // the layer gets the same scale. With DistanceMin 1 and DistanceMax 2 the scale is
-                // 0.75.
-                float s = Mathf.Lerp(0.5f, 1f, Rand.DistanceMin / Rand.DistanceMax);
+                // Follows this object's distanceMulti, so nearer (faster) objects are larger. With
+                // DistanceMax 2 an object rolled at 1 gets scale 0.75.
+                float s = Mathf.Lerp(0.5f, 1f, distanceMulti / Rand.DistanceMax);
                 o.SetScale(s);
             }
         }

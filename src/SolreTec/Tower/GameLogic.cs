@@ -97,7 +97,7 @@ namespace SolreTec.Tower
             Path?.StopPath();
             Vector3 startPos = roof.transform.position;
             Path = CPath.Create().EasingLinear(0.33f, 0, 1, (t) => roof.transform.position = Vector3.Lerp(startPos, anchor.position, t))
-                                 .Action(() => Model.Set("LastPlacedBlock", this));
+                                 .Action(() => Model.Set("LastPlacedBlock", roof));
         }
 
         public Vector3 GetRandomWinPos() => GetRandomWinPos(Model.Get<HouseBlock>("LastPlacedBlock"));

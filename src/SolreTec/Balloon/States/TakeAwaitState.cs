@@ -26,8 +26,8 @@ namespace SolreTec.Balloon.States
         [Enter]
         public void Enter()
         {
-            // The cash-out is sent once on entry. On failure only a log is written and the seat
-            // stays in this state.
+            // The cash-out is sent once on entry. On failure the seat goes back to BetAwait, where
+            // it can be sent again.
             MiniAppsGameClient.Instance.Request(new PBalloonGameRequest
                 {
                     Take = new PBalloonTake
@@ -54,6 +54,7 @@ namespace SolreTec.Balloon.States
         private void OnError(Exception err)
         {
             Log.Error("Server Request error during " + GetType().Name + ": " + err);
+            Parent.Change("BetAwait");
         }
     }
 }

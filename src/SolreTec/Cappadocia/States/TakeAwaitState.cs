@@ -46,8 +46,15 @@ namespace SolreTec.Cappadocia.States
 
         private void OnError(System.Exception err)
         {
-            // On error the state is kept, so the round stays here until another event moves it.
+            // On error the state is kept, so the round stays here until the flight's end moves it
+            // to Fail.
             Log.Error("Server Request error during "+GetType().Name+": "+err);
+        }
+
+        [Bind("SendFlyFail")]
+        void ToNext()
+        {
+            Parent.Change("Fail");
         }
     }
 }

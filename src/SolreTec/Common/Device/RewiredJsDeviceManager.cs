@@ -178,8 +178,8 @@ namespace SolreTec.Common.Device
                 {
                     // Seeded from the current axis value so an axis already held at connect time
                     // does not fire an event on the first poll.
-                    newDevice.ButtonStates.Add(axis.name + "_plus", axis.value > 0f);
-                    newDevice.ButtonStates.Add(axis.name + "_minus", axis.value < 0f);
+                    newDevice.ButtonStates.Add(axis.name + "_plus", axis.value > 0.9f);
+                    newDevice.ButtonStates.Add(axis.name + "_minus", axis.value < -0.9f);
                 });
                 
                 Debug.Log(string.Format("CONNECT: name={0} Id={1} controller={2}\ndescription={3}", newDevice.Device.name, newDevice.Device.id, newDevice.Device, ToStringController(newDevice.Device)));

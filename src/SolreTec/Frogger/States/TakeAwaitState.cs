@@ -55,11 +55,12 @@ namespace SolreTec.Frogger.States
         }
 
         /// <summary>
-        /// On error nothing changes state, so the player stays here with no retry.
+        /// On error the player goes back to BetAwait, where the cash-out can be sent again.
         /// </summary>
         private void OnError(Exception err)
         {
             Log.Error("Server Request error during " + GetType().Name + ": " + err);
+            Parent.Change("BetAwait");
         }
     }
 }

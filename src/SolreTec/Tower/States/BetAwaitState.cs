@@ -72,10 +72,9 @@ namespace SolreTec.Tower.States
 				}, null, (uint)PlayerIndex).ObserveOnMainThread().Subscribe(response =>
 				{
 					var towerResponse = response.Tower;
-					Model.Set("TGameStatus", towerResponse.State.State);
-					// State.State is read before the null check below, so a null State throws
-					// here.
-					if (towerResponse.State.State == PTowerStateStatus.Lose || towerResponse.State.State == PTowerStateStatus.Win)
+					// A null State is stored as Unspecified, which Drop treats as an error.
+					Model.Set("TGameStatus", towerResponse.State?.State ?? PTowerStateStatus.Unspecified);
+					if (towerResponse.State?.State == PTowerStateStatus.Lose || towerResponse.State?.State == PTowerStateStatus.Win)
 						Model.Inc("CurrentFloor");
 					else if (towerResponse.State != null)
 						Model.Set("CurrentFloor", (int)towerResponse.State.StepCount);
@@ -83,7 +82,7 @@ namespace SolreTec.Tower.States
 						Model.Set("CurrentFloor", 0);
 
 					var fmShowBanner = true;
-					if (towerResponse.State.State == PTowerStateStatus.Win)
+					if (towerResponse.State?.State == PTowerStateStatus.Win)
 					{
 						Model.Set("WinAmount", towerResponse.State.Bet.Win);
 						// On a win the balance banner is not shown here, because GameWin shows the

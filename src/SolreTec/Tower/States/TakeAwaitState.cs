@@ -43,16 +43,17 @@ namespace SolreTec.Tower.States
                 // Balances[0].
                 ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1]);
                 Model.Set("WinAmount", res.Take.Bet.Win);
-                // The state changes only after a successful response; on error the machine stays
-                // in TakeAwait.
+                // The state changes to Take only after a successful response; on error it goes
+                // back to BetAwait.
                 Parent.Change("Take");
             }, OnError);
         }
 
         private void OnError(Exception err)
         {
-            // Errors are only logged here, with no retry and no state change.
+            // Back in BetAwait the player can send the cash-out again.
             Log.Error("Server Request error during " + GetType().Name + ": " + err);
+            Parent.Change("BetAwait");
         }
     }
 }

@@ -36,7 +36,7 @@ namespace ZalmeNo.Frogger.Internal
                 }
             }
             
-            Model.Inc("Players");
+            Model.Inc("PlayersCount");
         }
 
         public void SetFsm(FSM.FSM fsm)
