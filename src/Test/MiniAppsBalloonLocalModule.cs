@@ -167,7 +167,7 @@ namespace Test
         /// </summary>
         private void TakeHandle(PBalloonTake take, PBalloonGameResponse response)
         {
-            if(_currentBalloonState.State != PBalloonStateStatus.InPlay)
+            if(_currentBalloonState?.State != PBalloonStateStatus.InPlay)
                 throw new GameTcpException<PBalloonGameStatus>(PBalloonGameStatus.PBalloonStatusWrongState, "TAKE CAN IN ONLY PLAY STATE");
             
             if(take.Bet == null)

@@ -159,7 +159,7 @@ namespace Test
 
         private void TakeHandle(PFrogTake take, PFrogGameResponse response)
         {
-            if(_currentFrogState.State != PFrogStateStatus.InPlay)
+            if(_currentFrogState?.State != PFrogStateStatus.InPlay)
                 throw new GameTcpException<PFrogGameStatus>(PFrogGameStatus.PFrogStatusWrongState, "TAKE CAN IN ONLY PLAY STATE");
             
             if(take.Bet == null)

@@ -88,11 +88,11 @@ namespace SolreTec.Balloon.States
                         // Balances are indexed from zero, while PlayerIndex starts at one.
                         ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], false);
 
-                        Model.Set("JumpStatus", balloonResponse.State.State);
+                        Model.Set("JumpStatus", balloonResponse.State?.State ?? PBalloonStateStatus.Unspecified);
 
                         // On a final win or loss the level advances by one. While still in play it
                         // takes the server's step count.
-                        if (balloonResponse.State.State == PBalloonStateStatus.Lose || balloonResponse.State.State == PBalloonStateStatus.Win)
+                        if (balloonResponse.State?.State == PBalloonStateStatus.Lose || balloonResponse.State?.State == PBalloonStateStatus.Win)
                             Model.Inc("BalloonLVL");
                         else
                         {
@@ -102,7 +102,7 @@ namespace SolreTec.Balloon.States
                                 Model.Set("BalloonLVL", 0);
                         }
 
-                        switch(balloonResponse.State.State)
+                        switch(balloonResponse.State?.State)
                         {
                             case PBalloonStateStatus.InPlay:
                                 ulong[] kfs = Model.Get<ulong[]>("KfValues");

@@ -95,12 +95,12 @@ namespace SolreTec.Frogger.States
                             PFrogGameResponse frog = response.Frog;
                             
                             // The stored status is what JumpState branches on after the animation.
-                            Model.Set("JumpStatus", frog.State.State);
+                            Model.Set("JumpStatus", frog.State?.State ?? PFrogStateStatus.Unspecified);
                             
                             // On win or loss the character moves one lane on from where it was,
                             // and on a win it lands past the end.
-                            if (frog.State.State == PFrogStateStatus.Lose ||
-                                frog.State.State == PFrogStateStatus.Win)
+                            if (frog.State?.State == PFrogStateStatus.Lose ||
+                                frog.State?.State == PFrogStateStatus.Win)
                             {
                                 Model.Inc("FrogJumpPosition");
                             }
@@ -117,7 +117,7 @@ namespace SolreTec.Frogger.States
                             // false, so the display does not jump ahead of the animation.
                             bool balanceNow = true;
                             
-                            if (frog.State.State == PFrogStateStatus.InPlay)
+                            if (frog.State?.State == PFrogStateStatus.InPlay)
                             {
                                 ulong prizeSumNow = frog.State.PrizeSum;
                                 ulong prizeSumBefore = Model.Get<ulong>("PrizeSum");
@@ -132,7 +132,7 @@ namespace SolreTec.Frogger.States
                                     balanceNow = false;
                                 }
                             }
-                            else if (frog.State.State == PFrogStateStatus.Win)
+                            else if (frog.State?.State == PFrogStateStatus.Win)
                             {
                                 Model.Set("WinAmount", frog.State.Bet.Win);
                                 balanceNow = false;
