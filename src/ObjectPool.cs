@@ -20,7 +20,7 @@ public abstract class ObjectPool<T> : MonoBehaviourLight where T : MonoBehaviour
         Init();
         // Preallocated items are created active and hidden after a delay instead of right away;
         // items handed out before then stay out.
-        OnDelay(StartThis);
+        OnDelay(HidePreallocatedItems);
     }
 
     protected void Init()
@@ -35,7 +35,7 @@ public abstract class ObjectPool<T> : MonoBehaviourLight where T : MonoBehaviour
         }
     }
 
-    protected void StartThis()
+    protected void HidePreallocatedItems()
     {
         _items.Take(sizeStart).ToList().ForEach((t) => t.gameObject.SetActive(false));
     }
