@@ -10,7 +10,6 @@ namespace SolreTec.MiniAppsCommon.Client.Modules
     {
         public override void OnResponseHandler(PClientResponse res)
         {
-            var response = res.Plinko;
         }
     }
 }
