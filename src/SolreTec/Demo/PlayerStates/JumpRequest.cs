@@ -43,9 +43,6 @@ namespace SolreTec.Demo.PlayerStates
                 }, trx)
                 .Subscribe(res =>
                     {
-                        var state = res.State.Value;
-                        var steps = res.State.StepCount;
-                        var mapState = res.State.State;
                         request = false;
                     }, 
                     err =>
