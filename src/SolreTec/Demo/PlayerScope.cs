@@ -29,7 +29,6 @@ namespace SolreTec.Demo
         [OnStart]
         void StartFsm()
         {
-            var playerIndex = this.playerIndex;
             Log.Info($"Start demo-frogger {playerIndex}");
             // The global player count increases on start and decreases on destroy, so it equals
             // the number of live scopes sent with each request.
