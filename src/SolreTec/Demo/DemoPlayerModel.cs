@@ -37,7 +37,6 @@ namespace SolreTec.Demo
             if (idx >= vals.Length)
             {
                 Set("BetIndex", 0);
-                idx = 0;
                 return;
             }
 
