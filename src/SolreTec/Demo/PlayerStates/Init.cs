@@ -94,9 +94,9 @@ namespace SolreTec.Demo.PlayerStates
         public void CheckReady()
         {
             // Leaves Init only after the server has supplied a PBalance for this player.
-            var ba = Model.Get<PBalance>("Balance",null);
-            Log.Debug($"balance is null {ba == null}");
-            if (ba != null)
+            var balance = Model.Get<PBalance>("Balance",null);
+            Log.Debug($"balance is null {balance == null}");
+            if (balance != null)
             {
                 Parent.Change("Ready");
             }
