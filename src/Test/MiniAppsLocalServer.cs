@@ -34,17 +34,17 @@ namespace Test
         public override PClientResponse RequestHandle(PClientRequest request)
         {
             // Stays true only when no module recognises the request body.
-            bool mistake = true;
+            bool unhandled = true;
             PClientResponse response = new PClientResponse();
             foreach (var handler in _handlers)
             {
                 // All modules are asked, so a request carrying several game bodies fills several
                 // sections.
                 if (handler.RequestHandle(request, response))
-                    mistake = false;
+                    unhandled = false;
             }
 
-            if(mistake)
+            if(unhandled)
                 throw new System.NullReferenceException("Request is havent game body");
             
             // Only requests that set PlayersCount get the full balance list back.
