@@ -146,7 +146,7 @@ namespace Test
                 
                 _currentFrogState.Value = _currentFrogState.Kfs[(int)_currentFrogState.StepCount];
                 // Each step may roll a bonus: it grows the round's PrizeSum and is paid at once.
-                var bonus = CheckInsertRollBonus();
+                var bonus = RollBonus();
                 _currentFrogState.PrizeSum += bonus;
                 _balances.ChangeBalance(pull.Bet.PlaceId, (long)bonus);
                 // On the last step the round is cashed out for the player automatically.
@@ -179,7 +179,7 @@ namespace Test
         /// <summary>
         /// Returns a bonus of 100 with _rateRoll percent chance, otherwise 0.
         /// </summary>
-        private ulong CheckInsertRollBonus()
+        private ulong RollBonus()
         {
             if (_random.Next(0, 100) < _rateRoll)
                 return 100;
