@@ -57,7 +57,7 @@ namespace SolreTec.Common.Device
         {
             base.Update();
             
-            UpdateThis();
+            PollInput();
         }
 
         private void OnDisable()
@@ -80,7 +80,7 @@ namespace SolreTec.Common.Device
             }
         }
 
-        private void UpdateThis()
+        private void PollInput()
         {
             
             // F1 toggles the admin scene: it closes the panel when already there, otherwise loads
