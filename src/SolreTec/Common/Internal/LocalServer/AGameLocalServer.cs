@@ -21,14 +21,14 @@ namespace SolreTec.Common.Internal.LocalServer
         void Update(float time);
     }
 
-    public class MemoryDataHold<T, TK> : IGameDataHold<T, TK>
+    public class MemoryDataHold<TKey, TValue> : IGameDataHold<TKey, TValue>
     {
-        private readonly Dictionary<T, TK> _data = new Dictionary<T, TK>();
+        private readonly Dictionary<TKey, TValue> _data = new Dictionary<TKey, TValue>();
 
-        public void SaveData(T key, TK data) => _data[key] = data;
-        public TK LoadData(T key) => _data.TryGetValue(key, out var data) ? data : default;
-        public void RemoveData(T key) => _data.Remove(key);
-        public Dictionary<T, TK> LoadAllData() => _data;
+        public void SaveData(TKey key, TValue data) => _data[key] = data;
+        public TValue LoadData(TKey key) => _data.TryGetValue(key, out var data) ? data : default;
+        public void RemoveData(TKey key) => _data.Remove(key);
+        public Dictionary<TKey, TValue> LoadAllData() => _data;
     }
 
     /// <summary>

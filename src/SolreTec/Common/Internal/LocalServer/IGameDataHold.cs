@@ -3,15 +3,15 @@ using System.Collections.Generic;
 namespace SolreTec.Common.Internal.LocalServer
 {
     /// <summary>
-    /// T is the key type and TK is the stored data type.
+    /// TKey is the key type and TValue is the stored data type.
     /// </summary>
-    public interface IGameDataHold<T, TK>
+    public interface IGameDataHold<TKey, TValue>
     {
-        void SaveData(T key, TK data);
-        TK   LoadData(T key);
+        void SaveData(TKey key, TValue data);
+        TValue LoadData(TKey key);
 
-        void RemoveData(T key);
+        void RemoveData(TKey key);
 
-        Dictionary<T, TK> LoadAllData();
+        Dictionary<TKey, TValue> LoadAllData();
     }
 }
