@@ -26,7 +26,7 @@ namespace SolreTec.Tower.States
 		/// <summary>
 		/// Runs once, 1.5 s after entering, leaving time for the drop animation.
 		/// </summary>
-		[One(1.5f)] private void OnDropOver()
+		[One(GD_Values.DROP_ANIMATION)] private void OnDropOver()
 		{
 			switch (status)
 			{

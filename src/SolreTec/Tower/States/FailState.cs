@@ -14,7 +14,7 @@ namespace SolreTec.Tower.States
 			Model.EventManager.Invoke("GameLost");
         }
 
-		[One(1f)] private void ToNext()
+		[One(GD_Values.LOSE_RESTART_DURATION)] private void ToNext()
 		{
 			// Clears the round only after the 1 s loss display.
 			Model.Set("CurrentFloor", -1);

@@ -18,7 +18,7 @@ namespace SolreTec.Tower.States
 		/// <summary>
 		/// Waits 3 s, matching the win-sum display time.
 		/// </summary>
-		[One(3f)] private void ToNext()
+		[One(GD_Values.WIN_RESTART_DURATION)] private void ToNext()
 		{
 			Model.Set("CurrentFloor", -1);
 			Parent.Change("Ready");

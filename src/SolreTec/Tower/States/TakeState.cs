@@ -21,7 +21,7 @@ namespace SolreTec.Tower.States
         /// Runs once 3.3 seconds after entry, giving the take animation time to play before the
         /// tower resets.
         /// </summary>
-        [One(3.3f)]
+        [One(GD_Values.CASHOUT_DURATION)]
         private void ToNext()
         {
             // A floor of -1 marks that no floor is climbed yet for the next round.
