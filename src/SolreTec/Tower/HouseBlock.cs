@@ -35,18 +35,16 @@ namespace SolreTec.Tower
 		/// </summary>
 		public void DropAnimation(Vector3 endPos, AnimationCurve x, AnimationCurve y, bool rightSide, bool fall)
 		{
-			var values = Model.Get<ulong[]>("KfValues");
 			// KfValues must hold an entry for CurrentFloor, or this index throws.
-			SetFlagText(values[Model.GetInt("CurrentFloor")]);
+			SetFlagText(Model.Get<ulong[]>("KfValues")[Model.GetInt("CurrentFloor")]);
 			var anchor = Model.Get<RectTransform>("TowerAnchor");
 			// The shared TowerAnchor is moved to the target and read on every frame of the path,
 			// so moving it again while the path runs changes the end point.
 			anchor.position = endPos;
 
-			var parent = Model.Get<GameLogic>("GameLogicInstance");
 			// worldPositionStays keeps the block where it is on screen, so startPos below is the
 			// visible start.
-			transform.SetParent(parent.HousePartsParent, true);
+			transform.SetParent(Model.Get<GameLogic>("GameLogicInstance").HousePartsParent, true);
 			transform.GetPositionAndRotation(out var startPos, out var startRot);
 			xEasing = x;
 			yEasing = y;
@@ -80,13 +78,11 @@ namespace SolreTec.Tower
 		/// </summary>
 		public void DropAnimationSlip(Vector3 endPos, AnimationCurve x, AnimationCurve y, bool rightSide, bool fall)
 		{
-			var values = Model.Get<ulong[]>("KfValues");
-			SetFlagText(values[Model.GetInt("CurrentFloor")]);
+			SetFlagText(Model.Get<ulong[]>("KfValues")[Model.GetInt("CurrentFloor")]);
 			var anchor = Model.Get<RectTransform>("TowerAnchor");
 			anchor.position = endPos;
 
-			var parent = Model.Get<GameLogic>("GameLogicInstance");
-			transform.SetParent(parent.HousePartsParent, true);
+			transform.SetParent(Model.Get<GameLogic>("GameLogicInstance").HousePartsParent, true);
 			transform.GetPositionAndRotation(out var startPos, out var startRot);
 			xEasing = x;
 			yEasing = y;
