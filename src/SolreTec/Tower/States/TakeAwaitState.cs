@@ -38,11 +38,10 @@ namespace SolreTec.Tower.States
                 },
             }, null, (uint) PlayerIndex).ObserveOnMainThread().Subscribe(response =>
             {
-                var res = response.Tower;
                 // Balances is indexed from zero while PlayerIndex starts at one, so player 1 reads
                 // Balances[0].
                 ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1]);
-                Model.Set("WinAmount", res.Take.Bet.Win);
+                Model.Set("WinAmount", response.Tower.Take.Bet.Win);
                 // The state changes to Take only after a successful response; on error it goes
                 // back to BetAwait.
                 Parent.Change("Take");
