@@ -38,8 +38,7 @@ namespace SolreTec.Tower
 			var positionDelta = pivotInLocalSpace - oldPivot;
 			// A pivot change of (0.5, 0) on a 100-wide rect is a shift of 50 local units.
 			positionDelta.Scale(source.rect.size);
-			var newPosition = source.position + source.TransformVector(positionDelta);
-			source.position = newPosition;
+			source.position += source.TransformVector(positionDelta);
 		}
     }
 }
