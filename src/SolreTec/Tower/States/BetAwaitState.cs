@@ -81,16 +81,16 @@ namespace SolreTec.Tower.States
 					else
 						Model.Set("CurrentFloor", 0);
 
-					var fmShowBanner = true;
+					var showBanner = true;
 					if (towerResponse.State?.State == PTowerStateStatus.Win)
 					{
 						Model.Set("WinAmount", towerResponse.State.Bet.Win);
 						// On a win the balance banner is not shown here, because GameWin shows the
 						// win sum.
-						fmShowBanner = false;
+						showBanner = false;
 					}
 					// Balances is 0-based while PlayerIndex starts at 1.
-					ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], fmShowBanner);
+					ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], showBanner);
 
 					Parent.Change("Drop");
 
