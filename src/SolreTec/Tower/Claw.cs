@@ -34,7 +34,7 @@ namespace SolreTec.Tower
         public AnimationCurve SwingWinX;
         public AnimationCurve SwingWinY;
 
-        CPath UpDownPath, HideWirePath;
+        CPath UpDownPath;
 
         public void Start()
         {
