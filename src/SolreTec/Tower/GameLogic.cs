@@ -37,26 +37,26 @@ namespace SolreTec.Tower
             foreach (Transform t in HousePartsParent) Destroy(t.gameObject);
             Model.Set("TowerAnchor", Instantiate(PointPref, GroundPoint.position, Quaternion.identity, HousePartsParent));
 
-            var prelast = Instantiate(HouseBasePref, GroundPoint.position, Quaternion.identity, HousePartsParent);
-            baseBlock = prelast;
-            TotalHeight = prelast.TopPoint.position.y;
+            var lastBlock = Instantiate(HouseBasePref, GroundPoint.position, Quaternion.identity, HousePartsParent);
+            baseBlock = lastBlock;
+            TotalHeight = lastBlock.TopPoint.position.y;
             if (Model.GetInt("CurrentFloor") > -1)
             {
                 // Starts at -1 so CurrentFloor 0 adds one block on the base; floor n needs n + 1
                 // blocks.
                 for (int i = -1; i < Model.GetInt("CurrentFloor"); i++)
                 {
-                    var pos = GetRandomWinPos(prelast);
-                    prelast = Instantiate(HouseBlocksPref[UnityEngine.Random.Range(0, HouseBlocksPref.Length)], pos, Quaternion.identity, HousePartsParent);
-                    TotalHeight = prelast.TopPoint.position.y;
+                    var pos = GetRandomWinPos(lastBlock);
+                    lastBlock = Instantiate(HouseBlocksPref[UnityEngine.Random.Range(0, HouseBlocksPref.Length)], pos, Quaternion.identity, HousePartsParent);
+                    TotalHeight = lastBlock.TopPoint.position.y;
                 }
 
                 // KfValues is indexed by CurrentFloor, so it must have an entry for every
                 // reachable floor.
-                prelast.SetFlagText(Model.Get<ulong[]>("KfValues")[Model.GetInt("CurrentFloor")], true);
+                lastBlock.SetFlagText(Model.Get<ulong[]>("KfValues")[Model.GetInt("CurrentFloor")], true);
             }
 
-            Model.Set("LastPlacedBlock", prelast);
+            Model.Set("LastPlacedBlock", lastBlock);
         }
 
         [Bind("AwaitingBet")]
