@@ -21,7 +21,7 @@ namespace SolreTec.Balloon.States
             Model.Set("WinAmount", (ulong)0);
         }
 
-        [One(1.5f)]
+        [One(GD_Values.LOSE_RESTART_DURATION)]
         void ToNext()
         {
             // After 1.5 seconds the round is closed at level -1 and the seat goes back through

@@ -17,7 +17,7 @@ namespace SolreTec.Balloon.States
             Model.EventManager.Invoke("GameWon");
         }
 
-        [One(3f)]
+        [One(GD_Values.WIN_RESTART_DURATION)]
         void ToNext()
         {
             Parent.Change("Take");

@@ -32,7 +32,7 @@ namespace SolreTec.Balloon.States
         /// After the one-second pump animation, reaching the last level ends the round as a big
         /// win. With BalloonMaxLVL at 8, level 7 or higher qualifies.
         /// </summary>
-        [One(1f)]
+        [One(GD_Values.INFLATION_DURATION)]
         void OnAnimOver()
         {
             if (Win)

@@ -24,7 +24,7 @@ namespace SolreTec.Balloon.States
             Model.EventManager.Invoke("UI_ShowWinSum", Model.Get<ulong>("WinAmount"), 3f);
         }
 
-        [One(3f)]
+        [One(GD_Values.CASHOUT_DURATION)]
         void ToNext()
         {
             // Once the display ends, the round is closed and the win cleared before Ready.

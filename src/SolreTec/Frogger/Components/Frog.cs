@@ -43,7 +43,7 @@ namespace SolreTec.Frogger.Components
             Path?.StopPath();
             // Reads the end marker's position on each step because the road scrolls during the 0.6
             // s jump, which is the same length as the scroll and the state timers.
-            Path = EasingPath.EasingCircEaseInOut(CPath.Create(), 0.6f, 0, 1, t =>
+            Path = EasingPath.EasingCircEaseInOut(CPath.Create(), GD_Values.JUMP_DURATION, 0, 1, t =>
             {
                 var endPos = endTr.position;
                 container.position = Vector3.Lerp(startPos, endPos, t);

@@ -21,7 +21,7 @@ namespace SolreTec.Frogger.States
         /// The three-second delay lets the loss animation play before the model resets and a new
         /// round starts.
         /// </summary>
-        [One(3)]
+        [One(GD_Values.LOSE_RESTART_DURATION)]
         private void ToNext()
         {
             Model.Set("FrogJumpPosition", -1);

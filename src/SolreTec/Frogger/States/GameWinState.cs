@@ -23,7 +23,7 @@ namespace SolreTec.Frogger.States
         /// 0.6 s matches the jump, and 3.6 s is the jump plus the three seconds the win sum is
         /// shown.
         /// </summary>
-        [One(0.6f)]
+        [One(GD_Values.JUMP_DURATION)]
         private void OnJumpOver()
         {
             Model.EventManager.Invoke("UI_ShowWinSum", Model.Get<ulong>("WinAmount"), 3f);

@@ -35,7 +35,7 @@ namespace SolreTec.Frogger.States
         /// Runs after the 0.6 s jump animation, so the outcome is revealed once the character
         /// lands.
         /// </summary>
-        [One(0.6f)]
+        [One(GD_Values.JUMP_DURATION)]
         private void OnJumpOver()
         {
             // The bonus is spawned here, after landing, so that it matches the balance update held

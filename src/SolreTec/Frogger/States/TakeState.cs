@@ -23,7 +23,7 @@ namespace SolreTec.Frogger.States
             Model.EventManager.Invoke("UI_ShowWinSum", Model.Get<ulong>("WinAmount"), 3f);
         }
 
-        [One(3)]
+        [One(GD_Values.CASHOUT_DURATION)]
         private void ToNext()
         {
             Model.Set("FrogJumpPosition", -1);
