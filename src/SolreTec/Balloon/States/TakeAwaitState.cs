@@ -43,10 +43,9 @@ namespace SolreTec.Balloon.States
                 .ObserveOnMainThread()
                 .Subscribe(response =>
                 {
-                    var balloonResponse = response.Balloon;
                     ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], false);
                     // The paid amount comes from the server reply, not from the local kf estimate.
-                    Model.Set("WinAmount", balloonResponse.Take.Bet.Win);
+                    Model.Set("WinAmount", response.Balloon.Take.Bet.Win);
                     Parent.Change("Take");
                 }, OnError);
         }

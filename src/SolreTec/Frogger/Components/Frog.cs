@@ -45,8 +45,7 @@ namespace SolreTec.Frogger.Components
             // s jump, which is the same length as the scroll and the state timers.
             Path = EasingPath.EasingCircEaseInOut(CPath.Create(), GD_Values.JUMP_DURATION, 0, 1, t =>
             {
-                var endPos = endTr.position;
-                container.position = Vector3.Lerp(startPos, endPos, t);
+                container.position = Vector3.Lerp(startPos, endTr.position, t);
             });
         }
 

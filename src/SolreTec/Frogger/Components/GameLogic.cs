@@ -47,10 +47,7 @@ namespace SolreTec.Frogger.Components
                 return;
             }
 
-            var anim = RoadPassObjects.GetItem();
-            var part = jumpParts[next];
-            
-            anim.Ride(part);
+            RoadPassObjects.GetItem().Ride(jumpParts[next]);
         }
 
         /// <summary>
@@ -157,10 +154,7 @@ namespace SolreTec.Frogger.Components
         [Bind("GameLost")]
         private void OnFail()
         {
-            var anim = RoadPassObjects.GetItem();
-            var part = jumpParts[Model.GetInt("FrogJumpPosition")];
-            
-            anim.Ride(part, true);
+            RoadPassObjects.GetItem().Ride(jumpParts[Model.GetInt("FrogJumpPosition")], true);
         }
 
         [Bind("TakeMoney")]

@@ -45,10 +45,8 @@ namespace SolreTec.Frogger.States
                 .ObserveOnMainThread()
                 .Subscribe(response =>
                 {
-                    PFrogGameResponse frog = response.Frog;
-
                     ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], false);
-                    Model.Set("WinAmount", frog.Take.Bet.Win);
+                    Model.Set("WinAmount", response.Frog.Take.Bet.Win);
                     
                     Parent.Change("Take");
                 }, OnError);
