@@ -102,8 +102,8 @@ namespace MiniGames.Tests
             Inflate();
             Inflate(2);
 
-            var seat2 = hall.Seat(2).binderScope.Model;
-            Assert.Equal((1, 0, 100000ul - 10), (model.GetInt("BalloonLVL"), seat2.GetInt("BalloonLVL"), seat2.Get<ulong>("BalanceValue")));
+            var model2 = hall.Seat(2).binderScope.Model;
+            Assert.Equal((1, 0, 100000ul - 10), (model.GetInt("BalloonLVL"), model2.GetInt("BalloonLVL"), model2.Get<ulong>("BalanceValue")));
         }
 
         [Fact]

@@ -25,14 +25,14 @@ namespace MiniGames.Tests
         }
 
         private readonly Hall _hall = Hall.Build(CappadociaPrefab.Build());
-        private readonly ZalmeNo.Model.DynamicModel _seat;
+        private readonly ZalmeNo.Model.DynamicModel _model;
 
         public CappadociaTests()
         {
             _hall.Command("mouse 1");
             _hall.Wait(1.5f);
             Hall.SetField(LocalServer.Module<MiniAppsSplitPilotLocalModule>(), "_random", new HalfRandom());
-            _seat = _hall.Seat(1).binderScope.Model;
+            _model = _hall.Seat(1).binderScope.Model;
         }
 
         private static PSplitPilotState State => ZalmeNo.Settings.Model.Get<PSplitPilotState>("P1State");
@@ -94,13 +94,13 @@ namespace MiniGames.Tests
         public void TakenBetPaysItsOddsIntoTheBalance()
         {
             StartGame();
-            var before = _seat.Get<ulong>("BalanceValue");
+            var before = _model.Get<ulong>("BalanceValue");
             _hall.Command("press 1 right");
             _hall.Command("press 1 right");
-            Assert.Equal(100UL, _seat.Get<ulong>("BetValue"));
+            Assert.Equal(100UL, _model.Get<ulong>("BetValue"));
             _hall.Command("press 1 left");
             Assert.Equal("Fly", FsmState);
-            Assert.Equal(before - 100, _seat.Get<ulong>("BalanceValue"));
+            Assert.Equal(before - 100, _model.Get<ulong>("BalanceValue"));
 
             WaitFor(() => State.Value > 150);
             _hall.Command("press 1 right");
@@ -109,20 +109,20 @@ namespace MiniGames.Tests
             var bet = ZalmeNo.Settings.Model.Get<PClientResponse>("P1SplitPilotResponse").SplitPilot.Bet;
             Assert.Equal(PSplitPilotBetStatus.Win, bet.Status);
             Assert.InRange(bet.Kf, 151UL, 194UL);
-            var win = _seat.Get<ulong>("WinAmount");
+            var win = _model.Get<ulong>("WinAmount");
             Assert.Equal(bet.Kf, win);
-            Assert.Equal(before - 100 + win, _seat.Get<ulong>("BalanceValue"));
+            Assert.Equal(before - 100 + win, _model.Get<ulong>("BalanceValue"));
 
             WaitFor(() => FsmState == "Fail");
             WaitFor(() => FsmState == "BetAwait");
-            Assert.Equal(before - 100 + win, _seat.Get<ulong>("BalanceValue"));
+            Assert.Equal(before - 100 + win, _model.Get<ulong>("BalanceValue"));
         }
 
         [Fact]
         public void LostBetKeepsTheStakeAndTheNextRoundStartsByItself()
         {
             StartGame();
-            var before = _seat.Get<ulong>("BalanceValue");
+            var before = _model.Get<ulong>("BalanceValue");
             var round = State.Id;
             _hall.Command("press 1 left");
             Assert.Equal("Fly", FsmState);
@@ -134,7 +134,7 @@ namespace MiniGames.Tests
             Assert.Equal(PEventGameState.Win, State.GameState);
             Assert.InRange(State.Value, 190UL, 194UL);
             WaitFor(() => FsmState == "BetAwait");
-            Assert.Equal(before - 10, _seat.Get<ulong>("BalanceValue"));
+            Assert.Equal(before - 10, _model.Get<ulong>("BalanceValue"));
             Assert.Equal(PEventGameState.Bet, State.GameState);
             Assert.Equal(round + 1, State.Id);
             _hall.Command("press 1 left");
@@ -145,11 +145,11 @@ namespace MiniGames.Tests
         public void ARestartStopsTheCashOutSpeedUp()
         {
             StartGame();
-            _seat.EventManager.Invoke("TakeMoney");
+            _model.EventManager.Invoke("TakeMoney");
             _hall.Wait(0.5f);
-            _seat.EventManager.Invoke("RestartGame");
+            _model.EventManager.Invoke("RestartGame");
             _hall.Wait(0.5f);
-            Assert.Equal(0f, _seat.GetFloat("BGScrollSpeed"));
+            Assert.Equal(0f, _model.GetFloat("BGScrollSpeed"));
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace MiniGames.Tests
     public class FroggerTests
     {
         private Hall hall;
-        private DynamicModel seat;
+        private DynamicModel model;
 
         /// <summary>
         /// Seat 1 in Frogger's betting state, bets {10, 50, 100, 500, 1000, 10000}, balance 100000;
@@ -25,14 +25,14 @@ namespace MiniGames.Tests
             hall.Wait(1);
             hall.Seat(1).StartGame(MiniGamesController.main.Games[0]);
             hall.Wait(2);
-            seat = hall.Seat(1).binderScope.Model;
+            model = hall.Seat(1).binderScope.Model;
             Hall.SetField(LocalServer.Module<MiniAppsFrogLocalModule>(), "_rateWin", rateWin);
             Hall.SetField(LocalServer.Module<MiniAppsFrogLocalModule>(), "_rateRoll", rateRoll);
         }
 
         private string State => hall.Seat(1).binderScope.Fsm.CurrentName;
         private ulong Balance => GameClient.Instance.Server.Balances.Balances.LoadData(1).Value;
-        private ulong Bet => seat.Get<ulong>("BetValue");
+        private ulong Bet => model.Get<ulong>("BetValue");
 
         private void Jump(float wait = 3)
         {
@@ -50,7 +50,7 @@ namespace MiniGames.Tests
             Assert.Equal(90000ul, Balance);
             hall.Wait(3);
             Jump();
-            Assert.Equal(("BetAwait", 1), (State, seat.GetInt("FrogJumpPosition")));
+            Assert.Equal(("BetAwait", 1), (State, model.GetInt("FrogJumpPosition")));
 
             // Leaving mid-round is refused.
             hall.Command("down 1 left");
@@ -67,18 +67,18 @@ namespace MiniGames.Tests
 
             // Cash-out at the second step: 10000 × 2.15.
             hall.Command("press 1 right");
-            Assert.Equal(("Take", 21500ul, 111500ul), (State, seat.Get<ulong>("WinAmount"), Balance));
+            Assert.Equal(("Take", 21500ul, 111500ul), (State, model.Get<ulong>("WinAmount"), Balance));
             hall.Wait(3);
-            Assert.Equal(("BetAwait", -1), (State, seat.GetInt("FrogJumpPosition")));
+            Assert.Equal(("BetAwait", -1), (State, model.GetInt("FrogJumpPosition")));
 
             // The tenth step wins 10000 × 22.10 with no cash-out.
             for (int i = 0; i < 10; i++)
             {
                 Jump();
             }
-            Assert.Equal(("GameWin", 221000ul, 322500ul), (State, seat.Get<ulong>("WinAmount"), Balance));
+            Assert.Equal(("GameWin", 221000ul, 322500ul), (State, model.Get<ulong>("WinAmount"), Balance));
             hall.Wait(8);
-            Assert.Equal(("BetAwait", -1), (State, seat.GetInt("FrogJumpPosition")));
+            Assert.Equal(("BetAwait", -1), (State, model.GetInt("FrogJumpPosition")));
         }
 
         [Fact]
@@ -86,10 +86,10 @@ namespace MiniGames.Tests
         {
             Start(100, 100);
             var mopeds = new List<ulong>();
-            seat.EventManager.AddAction<ulong>("SpawnMoped", mopeds.Add);
+            model.EventManager.AddAction<ulong>("SpawnMoped", mopeds.Add);
             Jump();
             Jump();
-            Assert.Equal((100000ul - 10 + 200, 200ul), (Balance, seat.Get<ulong>("PrizeSum")));
+            Assert.Equal((100000ul - 10 + 200, 200ul), (Balance, model.Get<ulong>("PrizeSum")));
             Assert.Equal(new[] { 100ul, 100ul }, mopeds);
         }
 
@@ -102,7 +102,7 @@ namespace MiniGames.Tests
             hall.Wait(2);
             Assert.Equal("Fail", State);
             hall.Wait(3);
-            Assert.Equal(("BetAwait", -1), (State, seat.GetInt("FrogJumpPosition")));
+            Assert.Equal(("BetAwait", -1), (State, model.GetInt("FrogJumpPosition")));
             Jump(0);
             Assert.Equal(99980ul, Balance);
         }
@@ -116,7 +116,7 @@ namespace MiniGames.Tests
                 hall.Command("press 1 right");
             }
             Assert.Equal(10ul, Bet);
-            seat.Set("BetArrayIndex", -1);
+            model.Set("BetArrayIndex", -1);
             Assert.Equal(10000ul, Bet);
 
             // The highest bet the balance covers, recounted when the bet changes.
@@ -137,7 +137,7 @@ namespace MiniGames.Tests
 
             // Above the balance: the error shows and nothing is sent.
             int errors = 0;
-            seat.EventManager.AddAction("UI_InsufficientBalance", () => errors++);
+            model.EventManager.AddAction("UI_InsufficientBalance", () => errors++);
             Jump(1);
             Assert.Equal((1, "BetAwait", 100000ul), (errors, State, Balance));
         }
