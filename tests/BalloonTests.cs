@@ -2,6 +2,7 @@ using Example;
 using SolreTec;
 using SolreTec.Balloon;
 using SolreTec.Common.Internal.Client;
+using SolreTec.Common.Internal.LocalServer;
 using Test;
 using Xunit;
 using ZalmeNo.Model;
@@ -54,7 +55,7 @@ namespace MiniGames.Tests
             Inflate();
 
             Assert.Equal(("GameWin", 7, 50 * 1214ul / 100), (State, model.GetInt("BalloonLVL"), model.Get<ulong>("WinAmount")));
-            Assert.Equal(100000ul - 50 + 607, model.Get<ulong>("BalanceValue"));
+            Assert.Equal(LocalServerBalances.OpeningBalance - 50 + 607, model.Get<ulong>("BalanceValue"));
             hall.Wait(6.2f);
             Assert.Equal(("BetAwait", -1), (State, model.GetInt("BalloonLVL")));
         }
@@ -71,7 +72,7 @@ namespace MiniGames.Tests
             hall.Command("press 1 right");
 
             Assert.Equal(("Take", 10 * 375ul / 100), (State, model.Get<ulong>("WinAmount")));
-            Assert.Equal(100000ul - 10 + 37, model.Get<ulong>("BalanceValue"));
+            Assert.Equal(LocalServerBalances.OpeningBalance - 10 + 37, model.Get<ulong>("BalanceValue"));
             hall.Wait(3.2f);
             Assert.Equal(("BetAwait", -1, 0ul), (State, model.GetInt("BalloonLVL"), model.Get<ulong>("WinAmount")));
         }
@@ -86,7 +87,7 @@ namespace MiniGames.Tests
             hall.Wait(1f);
 
             Assert.Equal(balloon.TubeSource.WorldPosToTubePoint(balloon.FloorPoint.position), balloon.TubeSource.target.Points[1]);
-            Assert.Equal(("Fail", 0ul, 100000ul - 10), (State, model.Get<ulong>("WinAmount"), model.Get<ulong>("BalanceValue")));
+            Assert.Equal(("Fail", 0ul, LocalServerBalances.OpeningBalance - 10), (State, model.Get<ulong>("WinAmount"), model.Get<ulong>("BalanceValue")));
             hall.Wait(1.6f);
             Assert.Equal(("BetAwait", -1), (State, model.GetInt("BalloonLVL")));
         }
@@ -103,7 +104,7 @@ namespace MiniGames.Tests
             Inflate(2);
 
             var model2 = hall.Seat(2).binderScope.Model;
-            Assert.Equal((1, 0, 100000ul - 10), (model.GetInt("BalloonLVL"), model2.GetInt("BalloonLVL"), model2.Get<ulong>("BalanceValue")));
+            Assert.Equal((1, 0, LocalServerBalances.OpeningBalance - 10), (model.GetInt("BalloonLVL"), model2.GetInt("BalloonLVL"), model2.Get<ulong>("BalanceValue")));
         }
 
         [Fact]

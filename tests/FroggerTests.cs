@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Example;
 using SolreTec;
 using SolreTec.Common.Internal.Client;
+using SolreTec.Common.Internal.LocalServer;
 using Test;
 using Xunit;
 using ZalmeNo.Internal.Proto.QuadaNia;
@@ -89,7 +90,7 @@ namespace MiniGames.Tests
             model.EventManager.AddAction<ulong>("SpawnMoped", mopeds.Add);
             Jump();
             Jump();
-            Assert.Equal((100000ul - 10 + 200, 200ul), (Balance, model.Get<ulong>("PrizeSum")));
+            Assert.Equal((LocalServerBalances.OpeningBalance - 10 + 200, 200ul), (Balance, model.Get<ulong>("PrizeSum")));
             Assert.Equal(new[] { 100ul, 100ul }, mopeds);
         }
 
@@ -139,7 +140,7 @@ namespace MiniGames.Tests
             int errors = 0;
             model.EventManager.AddAction("UI_InsufficientBalance", () => errors++);
             Jump(1);
-            Assert.Equal((1, "BetAwait", 100000ul), (errors, State, Balance));
+            Assert.Equal((1, "BetAwait", LocalServerBalances.OpeningBalance), (errors, State, Balance));
         }
     }
 }

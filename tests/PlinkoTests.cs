@@ -2,6 +2,7 @@ using System.Linq;
 using Example;
 using GameServer;
 using SolreTec;
+using SolreTec.Common.Internal.LocalServer;
 using SolreTec.Plinko;
 using UnityEngine;
 using Xunit;
@@ -34,19 +35,19 @@ namespace MiniGames.Tests
             var (hall, model) = Play(0);
             var bet = model.Get<ulong>("BetValue");
             hall.Command("press 1 left");
-            Assert.Equal(100000 - bet, model.Get<ulong>("ViewBalance"));
+            Assert.Equal(LocalServerBalances.OpeningBalance - bet, model.Get<ulong>("ViewBalance"));
             var path = hall.Seat(1).GetComponentInChildren<PlinkoBall>().path;
             Assert.All(path.Skip(1).Zip(path), p => Assert.Contains(p.First, p.Second.Nail.Near));
             var gate = path[^1].Gate;
             var win = bet * gate.DisplayKF / 100;
-            Assert.Equal(100000 - bet + win, model.Get<ulong>("BalanceValue"));
+            Assert.Equal(LocalServerBalances.OpeningBalance - bet + win, model.Get<ulong>("BalanceValue"));
 
             for (int i = 0; i < 100 && model.GetInt("ActiveBallsCount") > 0; i++)
                 hall.Wait(0.1f);
             Assert.Equal(win, model.Get<ulong>("WinAmount"));
             Assert.True(gate.Anima.GetBool("Win"));
             hall.Wait(2.5f);
-            Assert.Equal(100000 - bet + win, model.Get<ulong>("ViewBalance"));
+            Assert.Equal(LocalServerBalances.OpeningBalance - bet + win, model.Get<ulong>("ViewBalance"));
         }
 
         [Fact]
@@ -105,7 +106,7 @@ namespace MiniGames.Tests
             hall.Command("press 1 left");
             Assert.Equal(200000ul, model.Get<ulong>("BetValue"));
             Assert.Equal(ZalmeNo.Text.Text.Get("app.errors.balance"), Error(hall));
-            Assert.Equal(100000ul, model.Get<ulong>("BalanceValue"));
+            Assert.Equal(LocalServerBalances.OpeningBalance, model.Get<ulong>("BalanceValue"));
             Assert.Equal(0, model.GetInt("ActiveBallsCount"));
         }
 

@@ -1,6 +1,7 @@
 using Example;
 using GameServer;
 using SolreTec;
+using SolreTec.Common.Internal.LocalServer;
 using SolreTec.Tower;
 using Xunit;
 using ZalmeNo.Model;
@@ -48,7 +49,7 @@ namespace MiniGames.Tests
 
             Assert.Equal("GameWin", State);
             Assert.Equal(10ul * 483 / 100, model.Get<ulong>("WinAmount"));
-            Assert.Equal(100000ul - 10 + 48, model.Get<ulong>("BalanceValue"));
+            Assert.Equal(LocalServerBalances.OpeningBalance - 10 + 48, model.Get<ulong>("BalanceValue"));
             Assert.Equal(11, hall.Seat(1).CurrentGameObj.GetComponentsInChildren<HouseBlock>().Length);
             hall.Wait(3.2f);
             Assert.Equal(("BetAwait", -1), (State, model.GetInt("CurrentFloor")));
@@ -61,7 +62,7 @@ namespace MiniGames.Tests
             Drop();
 
             Assert.Equal("Fail", State);
-            Assert.Equal(100000ul - 10, model.Get<ulong>("BalanceValue"));
+            Assert.Equal(LocalServerBalances.OpeningBalance - 10, model.Get<ulong>("BalanceValue"));
             var miss = hall.Seat(1).GetComponentInChildren<MissUIHandler>();
             Assert.True(miss.Anima.GetBool("L") || miss.Anima.GetBool("R"));
             hall.Wait(1.2f);
@@ -82,7 +83,7 @@ namespace MiniGames.Tests
             hall.Command("press 1 right");
             Assert.Equal("Take", State);
             Assert.Equal(50ul * 131 / 100, model.Get<ulong>("WinAmount"));
-            Assert.Equal(100000ul - 50 + 65, model.Get<ulong>("BalanceValue"));
+            Assert.Equal(LocalServerBalances.OpeningBalance - 50 + 65, model.Get<ulong>("BalanceValue"));
             // The roof lands on the tower as its last block.
             hall.Wait(0.5f);
             Assert.IsType<HouseBlock>(model.Get("LastPlacedBlock"));
@@ -100,7 +101,7 @@ namespace MiniGames.Tests
             Drop();
 
             Assert.Contains(ZalmeNo.Text.Text.Get("app.errors.balance"), hall.Show());
-            Assert.Equal(("BetAwait", -1, 100000ul), (State, model.GetInt("CurrentFloor"), model.Get<ulong>("BalanceValue")));
+            Assert.Equal(("BetAwait", -1, LocalServerBalances.OpeningBalance), (State, model.GetInt("CurrentFloor"), model.Get<ulong>("BalanceValue")));
         }
 
         [Fact]
