@@ -47,7 +47,7 @@ namespace SolreTec.LobbyCarousel
                 }).Action(() => {
                     // The sprite is swapped only while the image is fully transparent. With the
                     // defaults the whole change takes 0.1 + 0.1 + 0.3 = 0.5 s.
-                    bg.sprite = iconNext; ;
+                    bg.sprite = iconNext;
                 }).Wait(timeWait),
                 timeOpen, 0, 1, (f) => {
                     bg.color = Color.Lerp(disable, enable, f);
