@@ -24,7 +24,7 @@ namespace Example
             var root = FrameLoop.CreatePrefab("Plinko");
             Node(root, null, Vector2.zero);
             root.AddComponent<Canvas>();
-            var fsm = root.AddComponent<TowerGameFSM>();
+            var fsm = root.AddComponent<PlinkoGameFSM>();
             var logic = fsm.LogicInstance = root.AddComponent<GameLogic>();
             root.AddComponent<GatesData>().StartData = Enumerable.Range(0, 4).Select(_ => new GatesData.Data
             {

@@ -11,7 +11,7 @@ namespace SolreTec.Plinko
     /// <summary>
     /// Builds the per-seat state machine in the enclosing scope and ticks it every frame.
     /// </summary>
-    public class TowerGameFSM : MonoBehaviourExt
+    public class PlinkoGameFSM : MonoBehaviourExt
     {
         [NonSerialized]
         private BinderScopeExt m_scope;
