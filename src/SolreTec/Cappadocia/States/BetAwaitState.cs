@@ -49,7 +49,7 @@ namespace SolreTec.Cappadocia.States
                     Bet = new PSplitPilotBet { Place = (uint)PlayerIndex, Bet = Model.Get<ulong>("BetValue") }
                 }, playerId: (uint)PlayerIndex)
                 .ObserveOnMainThread()
-                .Subscribe(uf, err => Log.Error("Server Request error during " + GetType().Name + ": " + err));
+                .Subscribe(OnBetResponse, err => Log.Error("Server Request error during " + GetType().Name + ": " + err));
         }
 
 
@@ -63,7 +63,7 @@ namespace SolreTec.Cappadocia.States
         /// <summary>
         /// The state is switched before the updates so their handlers already see the Fly state.
         /// </summary>
-        void uf(PClientResponse res)
+        void OnBetResponse(PClientResponse res)
         {
             Parent.Change("Fly");
             
