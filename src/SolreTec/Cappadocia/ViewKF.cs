@@ -64,7 +64,6 @@ namespace SolreTec.Cappadocia
             SetViewText(100);
             _currentTargetValue = 100;
             _currentValue = 100;
-            _currentTargetValue = 100;
 
             Show();
             // _tickTime must already be set by OnTickIntervalChanged; with zero the repeat
