@@ -77,7 +77,7 @@ namespace SolreTec.Plinko.States
                     if (reqResponse.State.State == PPlinkoStateStatus.Win)
                     {
                         dropData.TargetKF = reqResponse.State.Kf;
-                        dropData.WinAmount = (ulong)reqResponse.Pull.Bet.Win;
+                        dropData.WinAmount = reqResponse.Pull.Bet.Win;
                     }
 
                     // Balances are zero-based while PlayerIndex starts at 1.
