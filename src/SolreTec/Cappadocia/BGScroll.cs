@@ -48,7 +48,7 @@ namespace SolreTec.Cappadocia
         {
             Path?.StopPath();
             // Speeds up from 0 to 80 units per second over 1 s.
-            Path = EasingPath.EasingLinear(CPath.Create(), 1f, 0f, 80f, t =>
+            Path = EasingPath.EasingLinear(CPath.Create(), 1f, 0f, GD_Values.NORMAL_SCROLL_SPEED, t =>
             {
                 ScrollSpeed = t;
             });
@@ -60,7 +60,7 @@ namespace SolreTec.Cappadocia
             float currentScroll = ScrollSpeed;
             // Cash-out accelerates to 300 over 2 s, starting from the current speed to avoid a
             // jump.
-            Path = EasingPath.EasingLinear(CPath.Create(), 2f, currentScroll, 300f, t =>
+            Path = EasingPath.EasingLinear(CPath.Create(), 2f, currentScroll, GD_Values.AFTERTAKE_SCROLL_SPEED, t =>
             {
                 ScrollSpeed = t;
             });

@@ -22,7 +22,7 @@ namespace SolreTec.Cappadocia.States
         }
 
 
-        [One(3f)]
+        [One(GD_Values.LOSE_RESTART_DURATION)]
         void ToNext()
         {
             // WinAmount and KfValue are reset here rather than on Enter so the lost result stays
