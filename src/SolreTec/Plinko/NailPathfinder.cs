@@ -54,7 +54,7 @@ namespace SolreTec.Plinko
         
         public PathItem[] FindPath(Nail start, Nail end)
         {
-            PathFinderNode startNode = null;
+            PathFinderNode currentNode = null;
 
             int step = 0;
             openList.Clear();
@@ -73,23 +73,23 @@ namespace SolreTec.Plinko
                 //Iterate a lowest F score node from list
                 var lowest = openList.Min(l => l.F);
                 // Linear min search; ties go to the earliest added node.
-                startNode = openList.First(l => l.F == lowest);
+                currentNode = openList.First(l => l.F == lowest);
 
                 //Add the current square to the closed list
-                closedList.Add(startNode);
+                closedList.Add(currentNode);
                 nodesVisited++;
 
                 //Remove it from the open list
-                openList.Remove(startNode);
+                openList.Remove(currentNode);
 
                 //If we added the destination to the closed list, we've found a path
-                if (startNode.Pos == end.Position)
+                if (currentNode.Pos == end.Position)
                 {
                     print("Path Found! nodesVisited: " + nodesVisited);
-                    return OrderPathFromLastNode(startNode);
+                    return OrderPathFromLastNode(currentNode);
                 }
 
-                var legalNearNodes = GetLegalNearPoints(startNode.Nail, end);
+                var legalNearNodes = GetLegalNearPoints(currentNode.Nail, end);
                 // G counts expansions, not the path's depth, so it grows for every node expanded.
                 step++;
 
@@ -107,14 +107,14 @@ namespace SolreTec.Plinko
                         // default 0 to 3 adds 0, 1, 2 or 3.
                         node.H += HeuristicDistance(node.Pos.x, node.Pos.y, end.Position.x, end.Position.y) + Random.Range(RandomHMin, RandomHMax + 1);
                         node.F = node.G + node.H;
-                        node.Parent = startNode;
+                        node.Parent = currentNode;
                         openList.Add(node);
                     }
                     else if (openList.Find(l => l.Pos == node.Pos) is var open && step + open.H < open.F)
                     {
                         open.G = step;
                         open.F = open.G + open.H;
-                        open.Parent = startNode;
+                        open.Parent = currentNode;
                     }
                 }
             }
