@@ -89,10 +89,10 @@ namespace SolreTec.Plinko
                 }
             }
             // Random.Range with an int max excludes it; an empty list throws here.
-            Nail nailFroLose = BottomLoseNails[Random.Range(0, BottomLoseNails.Count)];
+            Nail nailForLose = BottomLoseNails[Random.Range(0, BottomLoseNails.Count)];
             
             var correctNail = AimBall.DropBall();
-            SendNewBall(correctNail, nailFroLose, false);
+            SendNewBall(correctNail, nailForLose, false);
         }
 
         private void SendNewBall(Nail start, Nail end, bool win)
