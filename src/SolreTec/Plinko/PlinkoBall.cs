@@ -183,9 +183,8 @@ namespace SolreTec.Plinko
                 PathItem.Dirs.Left => SideParts[UnityEngine.Random.Range(0, SideParts.Length)],
                 _ => DownParts[UnityEngine.Random.Range(0, DownParts.Length)]
             };
-            float dur = srcPart.Duration;
             // Jitters duration by plus or minus 10%; a 0.3 s part becomes 0.27 to 0.33 s.
-            durationList.Add(dur * UnityEngine.Random.Range(0.9f, 1.1f));
+            durationList.Add(srcPart.Duration * UnityEngine.Random.Range(0.9f, 1.1f));
             global::ZalmeNo.Path.EasingPath.EasingLinear(Path.Action(() =>
             {
                 from.Hit();
@@ -245,8 +244,7 @@ namespace SolreTec.Plinko
                     .First(x => x.Dir == PathItem.Dirs.Left).Nail;
 
             var srcPart = BouncePart;
-            float dur = srcPart.Duration;
-            durationList.Add(dur * UnityEngine.Random.Range(0.9f, 1.1f));
+            durationList.Add(srcPart.Duration * UnityEngine.Random.Range(0.9f, 1.1f));
             global::ZalmeNo.Path.EasingPath.EasingLinear(global::ZalmeNo.Path.EasingPath.EasingLinear(Path.Action(() =>
             {
                 from.Hit();
