@@ -82,9 +82,8 @@ namespace SolreTec.Cappadocia
             Anima.SetTrigger("Lost");
             StopAllCoroutines();
             Path?.StopPath();
-            var currentY = tr.anchoredPosition.y;
             // Falls from the current height to 0 in 0.2 s regardless of GroundY.
-            Path = EasingPath.EasingLinear(CPath.Create(), 0.2f, currentY, 0f, y =>
+            Path = EasingPath.EasingLinear(CPath.Create(), 0.2f, tr.anchoredPosition.y, 0f, y =>
             {
                 tr.anchoredPosition = new Vector2(tr.anchoredPosition.x, y);
             });

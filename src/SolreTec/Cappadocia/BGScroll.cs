@@ -57,10 +57,9 @@ namespace SolreTec.Cappadocia
         public void OnTake()
         {
             Path?.StopPath();
-            float currentScroll = ScrollSpeed;
             // Cash-out accelerates to 300 over 2 s, starting from the current speed to avoid a
             // jump.
-            Path = EasingPath.EasingLinear(CPath.Create(), 2f, currentScroll, GD_Values.AFTERTAKE_SCROLL_SPEED, t =>
+            Path = EasingPath.EasingLinear(CPath.Create(), 2f, ScrollSpeed, GD_Values.AFTERTAKE_SCROLL_SPEED, t =>
             {
                 ScrollSpeed = t;
             });
@@ -69,8 +68,7 @@ namespace SolreTec.Cappadocia
         public void OnEndScroll()
         {
             Path?.StopPath();
-            float scrollSpeed = ScrollSpeed;
-            Path = EasingPath.EasingLinear(CPath.Create(), 2f, scrollSpeed, 0f, t =>
+            Path = EasingPath.EasingLinear(CPath.Create(), 2f, ScrollSpeed, 0f, t =>
             {
                 ScrollSpeed = t;
             });
